@@ -1,0 +1,79 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Runtime.InteropServices;
+
+namespace pelvavio.Windows.Forms
+{
+	/// <summary>
+	/// Keeps at most one native tooltip window at a time in a static field.
+	/// </summary>
+	public sealed class Tooltip
+	{
+		public const string TOOLTIPS_CLASS = "tooltips_class32";
+
+		static NativeWindow toolTip = null;
+		public static readonly IntPtr HWND_TOPMOST = new IntPtr(-1);
+
+		Tooltip(){}
+
+		public static void hideToolTip(ITooltip tooltip)
+		{
+			if(toolTip != null)
+				toolTip.DestroyHandle();
+			toolTip = null;
+		}
+
+		public static void setTooltip(ITooltip tooltip, Point pt)
+		{
+		}
+
+		public static void setTooltip(ITooltip tooltip)
+		{
+			// No tooltip is shown while no form of this application is active.
+			if(Form.ActiveForm == null) return;
+			if(toolTip != null)
+			{
+				// The previous tooltip window is destroyed before anything else, so a null or
+				// empty text also hides it.
+				toolTip.DestroyHandle();
+				toolTip = null;
+			}
+			if(tooltip.TooltipText == null || tooltip.TooltipText == "")
+				return;
+
+			toolTip = new NativeWindow();
+			CreateParams cp = new CreateParams();
+			cp.ClassName = TOOLTIPS_CLASS;
+			cp.Style = unchecked((int)0x80000000) | 0x2 | 0x1; // WS_POPUP|TTS_NOPREFIX|TTS_ALWAYSTIP
+			cp.Parent = tooltip.WindowHandle;
+			toolTip.CreateHandle(cp);
+			// Made topmost without moving or resizing it; zero position and size are ignored
+			// because of the flags.
+			Win32.User32.SetWindowPos(toolTip.Handle, HWND_TOPMOST, 0,0,0,0, 0x0001|0x0010); // SWP_NOSIZE|SWP_NOACTIVATE
+
+			Win32.TOOLINFO ti = new Win32.TOOLINFO();
+			ti.cbSize = Marshal.SizeOf(ti);
+			ti.uFlags = 0x0100|0x0010; //TTF_TRACK|TTF_ABSOLUTE
+			ti.hwnd = tooltip.WindowHandle;
+			ti.lpszText = tooltip.TooltipText;
+
+			Color color = Color.Black;
+			Color bkColor = ColorCollection.RollOverBackGround;
+			int win32_bkColor = ColorTranslator.ToWin32(bkColor);
+			int win32_color = ColorTranslator.ToWin32(color);
+
+			// The tool covers the whole client area of the owner window.
+			Win32.User32.GetClientRect(tooltip.WindowHandle, ref ti.rect);
+
+			// The unmanaged copy of the tool info is never freed in this method.
+			IntPtr lParam = Marshal.AllocHGlobal(Marshal.SizeOf(ti));
+			Marshal.StructureToPtr(ti, lParam, false);
+
+			Win32.User32.SendMessage(toolTip.Handle, 0x400+50, IntPtr.Zero ,lParam); // TTM_ADDTOOLW
+			Win32.User32.SendMessage(toolTip.Handle, 0x400+19, new IntPtr(win32_bkColor) ,lParam); // TTM_SETTIPBKCOLOR
+			Win32.User32.SendMessage(toolTip.Handle, 0x400+20, new IntPtr(win32_color) ,lParam); // TTM_SETTIPTEXTCOLOR
+			Win32.User32.SendMessage(toolTip.Handle, 0x400+3, new IntPtr(3) ,new IntPtr(200)); // TTM_SETDELAYTIME
+		}
+	}
+}

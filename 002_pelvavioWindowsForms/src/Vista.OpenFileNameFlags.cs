@@ -1,0 +1,42 @@
+namespace pelvavio.Windows.Forms
+{
+    /// <summary>
+    /// Bit flags for the Flags field of the common open/save dialog structure; combine with bitwise
+    /// OR.
+    /// </summary>
+    internal class OpenFileNameFlags
+    {
+        public const int ReadOnly = 0x00000001;
+        public const int OverWritePrompt = 0x00000002;
+        public const int HideReadOnly = 0x00000004;
+        public const int NoChangeDir = 0x00000008;
+        public const int ShowHelp = 0x00000010;
+        public const int EnableHook = 0x00000020;
+        public const int EnableTemplate = 0x00000040;
+        public const int EnableTemplateHandle = 0x00000080;
+        public const int NoValidate = 0x00000100;
+        public const int AllowMultiSelect = 0x00000200;
+        public const int ExtensionDifferent = 0x00000400;
+        public const int PathMustExist = 0x00000800;
+        public const int FileMustExist = 0x00001000;
+        public const int CreatePrompt = 0x00002000;
+        public const int ShareAware = 0x00004000;
+        public const int NoReadOnlyReturn = 0x00008000;
+        public const int NoTestFileCreate = 0x00010000;
+        public const int NoNetworkButton = 0x00020000;
+        public const int NoLongNames = 0x00040000;
+        /// <summary>
+        /// Needed for the Explorer-style dialog; hook and template behaviour differ without it.
+        /// </summary>
+        public const int Explorer = 0x00080000;
+        public const int NoDereferenceLinks = 0x00100000;
+        public const int LongNames = 0x00200000;
+        public const int EnableIncludeNotify = 0x00400000;
+        public const int EnableSizing = 0x00800000;
+        /// <summary>
+        /// Values skip bits, so these cannot be treated as a contiguous range.
+        /// </summary>
+        public const int DontAddToRecent = 0x02000000;
+        public const int ForceShowHidden = 0x10000000;
+    }
+}
