@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using pelvavio.Windows.Forms.Util;
-using pelvavio.Interface;
+using pelvavio.Base;
 
 namespace pelvavio.Windows.Forms
 {
@@ -30,7 +30,7 @@ namespace pelvavio.Windows.Forms
 		/// <summary>
 		/// Stays null until setHistogram runs, and the image builders read it without a null check.
 		/// </summary>
-		private HistogramStruct _histogramValue = null;
+		private HistogramStruct _histogramValue;
 		/// <summary>
 		/// Tint bounds are fractions of the width in 0..1, not pixels.
 		/// </summary>
@@ -38,7 +38,7 @@ namespace pelvavio.Windows.Forms
   		private double _shadowsEnd = 0;
 		private double _hilightsStart = 1;
 		private double _hilightsEnd = 1;
-  		private ColorChannels _showingChannel = ColorChannels.Mix;
+  		private ColorChannels _showingChannel = ColorChannels.all;
   		private bool _showrange;
 		private double _rangeStart;
   		private double _rangeEnd;
@@ -191,7 +191,7 @@ namespace pelvavio.Windows.Forms
 			_histogramValue = HistogramHelper.normalizeHistogram(histo);
 			// In Luminance mode the mix image is not rebuilt, so it may be stale when the user
 			// switches back to Mix.
-			if (_showingChannel != ColorChannels.Luminance)
+			if (_showingChannel != ColorChannels.luminance)
 			{
 				createHistogramMixImage();
 			}
@@ -215,7 +215,7 @@ namespace pelvavio.Windows.Forms
   		{
   			_histogramBackColor = backColor;
   			
-  			if (_showingChannel != ColorChannels.Luminance)
+  			if (_showingChannel != ColorChannels.luminance)
 			{
   			    createHistogramMixImage();
 			}
@@ -345,28 +345,25 @@ namespace pelvavio.Windows.Forms
     		Bitmap histoToDraw = null;
     		switch (this._showingChannel)
     		{
-      			case ColorChannels.Mix:
+      			case ColorChannels.all:
       				// The inverted bitmap is drawn over the chosen area so the tinted zone shows
       				// the inverted histogram.
       				histoToDraw = _histogramMixInvert;
     				drawAllChannels(g);
     				break;
-    			case ColorChannels.Red:
+    			case ColorChannels.red:
     				histoToDraw = _histogramRedInvert;
     				drawSingleChannel(g, _histogramRed);
     				break;
-    			case ColorChannels.Green:
+    			case ColorChannels.green:
     				histoToDraw = _histogramGreenInvert;
     				drawSingleChannel(g, _histogramGreen);
     				break;
-    			case ColorChannels.Blue:
+    			case ColorChannels.blue:
     				histoToDraw =  _histogramBlueInvert;
     				drawSingleChannel(g, _histogramBlue);
     				break;
-    			case ColorChannels.Alpha:
-    			// Alpha has no bitmap of its own and reuses the luminance image, and no tint is
-    			// drawn for it.
-    			case ColorChannels.Luminance:
+    			case ColorChannels.luminance:
     				drawSingleChannel(g, _histogramLuminance);
     				break;
 			}
@@ -476,7 +473,7 @@ namespace pelvavio.Windows.Forms
   
 		private void createHistogramImages()
   		{
-  			if (_showingChannel != ColorChannels.Luminance)
+  			if (_showingChannel != ColorChannels.luminance)
 			{
   				createHistogramRGBImages();
 			}
@@ -507,7 +504,7 @@ namespace pelvavio.Windows.Forms
 			    {
 			    	// Equal to i, since width divided by width is 1.
 			    	int histoIndex = i * _histogramWidth / _histogramWidth;
-			    	if (_showingChannel == ColorChannels.Luminance) 
+			    	if (_showingChannel == ColorChannels.luminance) 
 			    	{
 			    		// In luminance mode, each column's pen takes its colour from the RGB bin
 			    		// values; the pen is only changed when the colour differs.
@@ -528,7 +525,7 @@ namespace pelvavio.Windows.Forms
 			    lumGraphics.Dispose();
   			}
 
-		    if (_showingChannel != ColorChannels.Luminance)
+		    if (_showingChannel != ColorChannels.luminance)
 			{
 			    // Black areas become transparent so the bars can be overlaid on other images.
 			    _histogramLuminance.MakeTransparent(Color.Black);

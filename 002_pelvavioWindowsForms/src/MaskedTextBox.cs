@@ -114,10 +114,10 @@ namespace pelvavio.Windows.Forms
             get
             {
                 //Query the line of the caret
-                User32.SendMessage(this.Handle, User32.EM_LINEFROMCHAR, new IntPtr(-1), IntPtr.Zero);
+                User32.SendMessage(this.Handle, EditMessages.EM_LINEFROMCHAR, new IntPtr(-1), IntPtr.Zero);
 
                 //Get position
-                IntPtr _s = User32.SendMessage(this.Handle, User32.EM_GETSEL, IntPtr.Zero, IntPtr.Zero);
+                IntPtr _s = User32.SendMessage(this.Handle, EditMessages.EM_GETSEL, IntPtr.Zero, IntPtr.Zero);
                 int _start = (int)_s.ToInt64();
                 // The low word of EM_GETSEL holds the selection start.
                 int _selectStart = _start & 0xffff;
@@ -132,7 +132,7 @@ namespace pelvavio.Windows.Forms
             	HandleRef _h = new HandleRef(this, this.Handle);
                 IntPtr _sizeW = new IntPtr(value);
                 // Equal start and end values collapse the selection into a caret.
-                User32.SendMessage (_h.Handle, User32.EM_SETSEL, _sizeW, _sizeW);
+                User32.SendMessage (_h.Handle, EditMessages.EM_SETSEL, _sizeW, _sizeW);
             }
         }
 

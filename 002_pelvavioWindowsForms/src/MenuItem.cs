@@ -27,7 +27,7 @@ namespace pelvavio.Windows.Forms
 			{
 				_checkedImage =
 					BitmapToIcon(
-						(Bitmap)pelvavio.GUIBase.Resources.ImagesCPP.ImageContainer.Instance[pelvavio.GUIBase.Resources.ImagesCPP.ImageEnum.MenuCheck],false);
+						(Bitmap)ImagesCPP.ImageContainer.Instance[ImagesCPP.ImageEnum.MenuCheck],false);
 			}
 		}
 		#endregion

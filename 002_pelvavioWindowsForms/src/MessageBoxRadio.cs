@@ -130,7 +130,7 @@ namespace pelvavio.Windows.Forms
                 // BM_GETCHECK returns 1 for a checked button; the first checked one wins, for
                 // example the third radio gives _intCheck = 3.
                 if ((int)(IntPtr)User32.SendMessage(_hwndRadionBtn[i],
-                    User32.BM_GETCHECK, IntPtr.Zero, IntPtr.Zero) == 1)
+                    (int)BUTTONMESSAGES.BM_GETCHECK, IntPtr.Zero, IntPtr.Zero) == 1)
                 {
                     _intCheck = i + 1;
                     break;

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
-using pelvavio.Resources;
 using ImagesCPP;
 
 namespace pelvavio.Windows.Forms

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using pelvavio.Windows.Forms.ImagesCPP;
+using ImagesCPP;
 
 namespace pelvavio.Windows.Forms {
     /// <summary>

@@ -163,7 +163,7 @@ namespace pelvavio.Windows.Forms
 				pelvavio.Win32.User32.ReleaseCapture();
 				// Releasing capture and sending HTBOTTOMRIGHT to the parent hands the drag to the
 				// parent's own resize handling. Parent must not be null.
-				pelvavio.Win32.User32.SendMessage(this.Parent.Handle, (int) Win32.WM.WM_NCLBUTTONDOWN, (IntPtr) (int) Win32.HitTest.HTBOTTOMRIGHT, IntPtr.Zero);
+				pelvavio.Win32.User32.SendMessage(this.Parent.Handle, (int) Win32.WINDOWSMESSAGES.WM_NCLBUTTONDOWN, (IntPtr) (int) Win32.HitTest.HTBOTTOMRIGHT, IntPtr.Zero);
 			}
 
 		}

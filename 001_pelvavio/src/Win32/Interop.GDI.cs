@@ -54,6 +54,15 @@ namespace pelvavio.Win32
             ICM_QUERY = 3,
             ICM_DONEOUTSIDE = 4
         }
+
+        /// <summary>
+        /// Graphics mode of SetGraphicsMode. World transforms need GM_ADVANCED.
+        /// </summary>
+        public enum iMode : int
+        {
+            GM_COMPATIBLE = 1,
+            GM_ADVANCED = 2
+        }
         #endregion
 
         #region P/Invokes

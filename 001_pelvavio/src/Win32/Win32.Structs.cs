@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.InteropServices;
 
 namespace pelvavio.Win32
@@ -25,5 +26,57 @@ namespace pelvavio.Win32
         {
             return System.Drawing.Rectangle.FromLTRB(r.left, r.top, r.right, r.bottom);
         }
+    }
+
+    [StructLayout(LayoutKind.Sequential)]
+    public struct POINT
+    {
+        public int x;
+        public int y;
+    }
+
+    /// <summary>
+    /// lParam of WM_NCCALCSIZE when wParam is TRUE. rgrc0 holds the proposed window rectangle in
+    /// and the client rectangle out.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct NCCALCSIZE_PARAMS
+    {
+        public RECT rgrc0;
+        public RECT rgrc1;
+        public RECT rgrc2;
+        public IntPtr lppos;
+    }
+
+    /// <summary>
+    /// Tool description of the tooltip control. The text goes as a wide string, so send it with
+    /// TTM_ADDTOOLW.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+    public struct TOOLINFO
+    {
+        public int cbSize;
+        public int uFlags;
+        public IntPtr hwnd;
+        public IntPtr uId;
+        public RECT rect;
+        public IntPtr hinst;
+        [MarshalAs(UnmanagedType.LPWStr)]
+        public string lpszText;
+        public IntPtr lParam;
+    }
+
+    /// <summary>
+    /// Form description of winspool (level 1). Size and ImageableArea are in thousandths of a
+    /// millimetre.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+    public struct FORM_INFO_1
+    {
+        public uint Flags;
+        [MarshalAs(UnmanagedType.LPWStr)]
+        public string pName;
+        public System.Drawing.Size Size;
+        public RECT ImageableArea;
     }
 }

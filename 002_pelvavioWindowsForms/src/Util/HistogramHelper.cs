@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using pelvavio.Interface;
+using pelvavio.Base;
 
 namespace pelvavio.Windows.Forms.Util
 {
@@ -25,48 +25,48 @@ namespace pelvavio.Windows.Forms.Util
 
             HistogramStruct normalized = histogram;
 
-            if (normalized.lValues != null)
+            if (normalized.valueArray_0 != null)
             {
-                List<double> allValues = new List<double>();
-                allValues.AddRange(normalized.lValues);
+                List<double> alvalueArray_0 = new List<double>();
+                alvalueArray_0.AddRange(normalized.valueArray_0);
                 double max = 0.0;
-                if (allValues.Count > 0)
+                if (alvalueArray_0.Count > 0)
                 {
-                    allValues.Sort();
+                    alvalueArray_0.Sort();
                     // Uses the 98th percentile as the reference so a few spikes do not flatten the
                     // rest; 100 values give index 98, and a single value gives index 0.
-                    int percentIndex = (int)((double)allValues.Count * 0.98);
+                    int percentIndex = (int)((double)alvalueArray_0.Count * 0.98);
                     // The clamp keeps the index within the list for any non-empty count.
-                    max = allValues[Math.Max(0, Math.Min(allValues.Count - 1, percentIndex))];
+                    max = alvalueArray_0[Math.Max(0, Math.Min(alvalueArray_0.Count - 1, percentIndex))];
                 }
                 //if dirty, normalize the histogram
                 if (max != 0)
                 {
-                    scaleHistogram(normalized.lValues, 1.0 / max);
+                    scaleHistogram(normalized.valueArray_0, 1.0 / max);
                 }
             }
 
             // The three colour channels share one reference value so their relative heights are
             // kept; if any of them is null none are scaled.
-            if (normalized.rValues != null && normalized.gValues != null && normalized.bValues != null)
+            if (normalized.valueArray_1 != null && normalized.valueArray_2 != null && normalized.valueArray_3 != null)
             {
-                List<double> allValues = new List<double>();
-                allValues.AddRange(normalized.rValues);
-                allValues.AddRange(normalized.gValues);
-                allValues.AddRange(normalized.bValues);
+                List<double> alvalueArray_0 = new List<double>();
+                alvalueArray_0.AddRange(normalized.valueArray_1);
+                alvalueArray_0.AddRange(normalized.valueArray_2);
+                alvalueArray_0.AddRange(normalized.valueArray_3);
                 double max = 0.0;
-                if (allValues.Count > 0)
+                if (alvalueArray_0.Count > 0)
                 {
-                    allValues.Sort();
-                    int percentIndex = (int)((double)allValues.Count * 0.98);
-                    max = allValues[Math.Max(0, Math.Min(allValues.Count - 1, percentIndex))];
+                    alvalueArray_0.Sort();
+                    int percentIndex = (int)((double)alvalueArray_0.Count * 0.98);
+                    max = alvalueArray_0[Math.Max(0, Math.Min(alvalueArray_0.Count - 1, percentIndex))];
                 }
                 //if dirty, normalize the histogram
                 if (max != 0)
                 {
-                    scaleHistogram(normalized.rValues, 1.0 / max);
-                    scaleHistogram(normalized.gValues, 1.0 / max);
-                    scaleHistogram(normalized.bValues, 1.0 / max);
+                    scaleHistogram(normalized.valueArray_1, 1.0 / max);
+                    scaleHistogram(normalized.valueArray_2, 1.0 / max);
+                    scaleHistogram(normalized.valueArray_3, 1.0 / max);
                 }
             }
 

@@ -1,0 +1,9 @@
+namespace pelvavio.Windows.Forms
+{
+    /// <summary>
+    /// Kind of a CheckableListItem.
+    /// </summary>
+    public enum ItemType
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using pelvavio.Base;
+using Xunit;
+
+namespace pelvavio.Tests
+{
+    public class MRUListTests
+    {
+        [Fact]
+        public void Smoke()
+        {
+            Assert.True(true);
+        }
+    }
+}
