@@ -10,6 +10,8 @@ namespace pelvavio.Win32
             // Default CreateParams give a hidden window with no parent. It exists only to receive
             // messages through ProcessMessage.
             CreateParams windowClassParams = new CreateParams();
+            // Mono's window manager driver cannot title a window with a null caption.
+            windowClassParams.Caption = string.Empty;
             this.CreateHandle(windowClassParams);
         }
 

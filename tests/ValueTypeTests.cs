@@ -1,0 +1,62 @@
+using System.Drawing;
+using pelvavio.Base;
+using Xunit;
+
+namespace pelvavio.Tests
+{
+    public class ValueTypeTests
+    {
+        [Fact]
+        public void PelvavioColor_ConvertsToAndFromColor()
+        {
+            PelvavioColor c = (PelvavioColor)Color.FromArgb(255, 0, 51);
+            Assert.Equal(1.0, c.red);
+            Assert.Equal(0.2, c.blue, 10);
+            Assert.Equal(Color.FromArgb(255, 0, 51), c.Color);
+            Assert.True(c == new PelvavioColor(1.0, 0.0, 51.0 / 255));
+            Assert.True(c != new PelvavioColor(1.0, 0.0, 0.2001));
+            Assert.True(c.Equals(new PelvavioColor(1.0, 0.0, 51.0 / 255)));
+            Assert.False(c.Equals(Color.Red));
+        }
+
+        [Fact]
+        public void PelvavioRGBAndHSB_ConvertAndCap()
+        {
+            PelvavioRGB rgb = new PelvavioRGB();
+            rgb.FromColor(Color.FromArgb(10, 128, 255));
+            Assert.Equal(Color.FromArgb(10, 128, 255).ToArgb(), rgb.ToColor().ToArgb());
+            rgb.r = 2.0;
+            Assert.Equal(255, rgb.ToColor().R);
+
+            PelvavioHSB hsb = new PelvavioHSB();
+            hsb.FromColor(Color.FromArgb(0, 0, 255));
+            Assert.Equal(240.0 / 255, hsb.h, 6);
+            Assert.Equal(1.0 / 255, hsb.s, 6);
+            Assert.Equal(255, new PelvavioHSB { h = 3.0 }.ToColor().R);
+        }
+
+        [Fact]
+        public void PelvavioPoint_ConvertsComparesAndPrints()
+        {
+            PelvavioPoint p = new PelvavioPoint(3, -4);
+            Point point = p;
+            Assert.Equal(new Point(3, -4), point);
+            Assert.Equal(new PointF(3f, -4f), (PointF)p);
+            Assert.True(p == new PelvavioPoint(3, -4));
+            Assert.True(p != new PelvavioPoint(-4, 3));
+            Assert.True(p.Equals(new PelvavioPoint(3, -4)));
+            Assert.False(p.Equals(point));
+            Assert.NotEqual(new PelvavioPoint(1, 2).GetHashCode(), new PelvavioPoint(2, 1).GetHashCode());
+            Assert.Equal("{X=3 Y=-4}", p.ToString());
+        }
+
+        [Fact]
+        public void StandardFunctions_AbsolutAndCountBits()
+        {
+            Assert.Equal(new Point(3, 4), StandardFunctions.Absolut(new Point(-3, 4)));
+            Assert.Equal(0, StandardFunctions.CountBits(0));
+            Assert.Equal(3, StandardFunctions.CountBits(13));
+            Assert.Equal(31, StandardFunctions.CountBits(int.MaxValue));
+        }
+    }
+}
