@@ -18,7 +18,8 @@ namespace pelvavio.Windows.Forms
 		bool	_verticalLable;
 		bool	_trimText = true;
 		EmbossStyles	_embossStyle;
-		StringFormat _formatter;
+		// Set before the base constructor, which on Mono already assigns TextAlign.
+		StringFormat _formatter = new StringFormat();
 
         /// <summary>
         /// Create new instance of the <see cref="Label" />
