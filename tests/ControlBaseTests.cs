@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.Reflection;
 using System.Windows.Forms;
 using pelvavio.Base;
@@ -22,23 +21,6 @@ namespace pelvavio.Tests
             Language.Instance = null;
         }
 
-        internal static Bitmap Solid(Color color, int width = 16, int height = 16)
-        {
-            Bitmap bmp = new Bitmap(width, height, PixelFormat.Format32bppArgb);
-            using (Graphics g = Graphics.FromImage(bmp))
-                g.Clear(color);
-            return bmp;
-        }
-
-        internal static Color PixelOf(Control control, int x, int y)
-        {
-            using (Bitmap bmp = new Bitmap(control.Width, control.Height))
-            {
-                control.DrawToBitmap(bmp, new Rectangle(0, 0, control.Width, control.Height));
-                return bmp.GetPixel(x, y);
-            }
-        }
-
         private class MouseButton : pelvavio.Windows.Forms.Button
         {
             public MouseButton(Image icon, Image clicked, Image hover, Image disabled, bool checkable)
@@ -53,32 +35,32 @@ namespace pelvavio.Tests
         [Fact]
         public void Button_DrawsTheImageOfItsState()
         {
-            MouseButton button = new MouseButton(Solid(Color.Red), Solid(Color.Lime), Solid(Color.Blue), Solid(Color.Yellow), false);
+            MouseButton button = new MouseButton(Drawing.Solid(Color.Red), Drawing.Solid(Color.Lime), Drawing.Solid(Color.Blue), Drawing.Solid(Color.Yellow), false);
             button.ButtonWithBorder = false;
             button.Size = new Size(16, 16);
-            Assert.Equal(Color.Red.ToArgb(), PixelOf(button, 8, 8).ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), Drawing.PixelOf(button, 8, 8));
             button.Enter();
-            Assert.Equal(Color.Blue.ToArgb(), PixelOf(button, 8, 8).ToArgb());
+            Assert.Equal(Color.Blue.ToArgb(), Drawing.PixelOf(button, 8, 8));
             button.Press();
-            Assert.Equal(Color.Lime.ToArgb(), PixelOf(button, 8, 8).ToArgb());
+            Assert.Equal(Color.Lime.ToArgb(), Drawing.PixelOf(button, 8, 8));
             button.Release(8);
-            Assert.Equal(Color.Blue.ToArgb(), PixelOf(button, 8, 8).ToArgb());
+            Assert.Equal(Color.Blue.ToArgb(), Drawing.PixelOf(button, 8, 8));
             button.Release(40);
-            Assert.Equal(Color.Red.ToArgb(), PixelOf(button, 8, 8).ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), Drawing.PixelOf(button, 8, 8));
             button.Enabled = false;
-            Assert.Equal(Color.Yellow.ToArgb(), PixelOf(button, 8, 8).ToArgb());
+            Assert.Equal(Color.Yellow.ToArgb(), Drawing.PixelOf(button, 8, 8));
         }
 
         [Fact]
         public void Button_CheckableTogglesAndShowsCheckedImage()
         {
-            MouseButton button = new MouseButton(Solid(Color.Red), Solid(Color.Lime), null, null, true);
+            MouseButton button = new MouseButton(Drawing.Solid(Color.Red), Drawing.Solid(Color.Lime), null, null, true);
             button.ButtonWithBorder = false;
             button.Size = new Size(16, 16);
             button.Clicked();
             Assert.True(button.Checked);
             button.Leave();
-            Assert.Equal(Color.Lime.ToArgb(), PixelOf(button, 8, 8).ToArgb());
+            Assert.Equal(Color.Lime.ToArgb(), Drawing.PixelOf(button, 8, 8));
             button.Clicked();
             Assert.False(button.Checked);
 

@@ -1,0 +1,75 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace pelvavio.Tests
+{
+    /// <summary>
+    /// Helpers of the control tests: images of one colour, what a control paints, and a wait
+    /// that pumps messages.
+    /// </summary>
+    internal static class Drawing
+    {
+        public static Bitmap Solid(Color color, int width = 16, int height = 16)
+        {
+            Bitmap bmp = new Bitmap(width, height, PixelFormat.Format32bppArgb);
+            using (Graphics g = Graphics.FromImage(bmp))
+                g.Clear(color);
+            return bmp;
+        }
+
+        public static Bitmap Paint(Control control)
+        {
+            Bitmap bmp = new Bitmap(control.Width, control.Height);
+            control.DrawToBitmap(bmp, new Rectangle(0, 0, control.Width, control.Height));
+            return bmp;
+        }
+
+        public static int PixelOf(Control control, int x, int y)
+        {
+            using (Bitmap bmp = Paint(control))
+                return bmp.GetPixel(x, y).ToArgb();
+        }
+
+        public static bool SamePixels(Bitmap a, Bitmap b)
+        {
+            for (int y = 0; y < a.Height; y++)
+                for (int x = 0; x < a.Width; x++)
+                    if (a.GetPixel(x, y) != b.GetPixel(x, y))
+                        return false;
+            return true;
+        }
+
+        /// <summary>
+        /// Raises a protected On... handler the way the window system would.
+        /// </summary>
+        public static void Raise(Control control, string handler, EventArgs e)
+        {
+            MethodInfo method = typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null);
+            method.Invoke(control, new object[] { e });
+        }
+
+        public static MouseEventArgs Left(int x, int y)
+        {
+            return new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+        }
+
+        /// <summary>
+        /// Pumps messages until the condition holds or five seconds have passed.
+        /// </summary>
+        public static bool WaitFor(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(5);
+            while (!condition())
+            {
+                if (DateTime.Now > end)
+                    return false;
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            return true;
+        }
+    }
+}
