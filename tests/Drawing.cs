@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace pelvavio.Tests
@@ -54,6 +55,35 @@ namespace pelvavio.Tests
         public static MouseEventArgs Left(int x, int y)
         {
             return new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+        }
+
+        [DllImport("libX11.so.6")]
+        private static extern IntPtr XOpenDisplay(string name);
+
+        [DllImport("libX11.so.6")]
+        private static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
+
+        [DllImport("libX11.so.6")]
+        private static extern int XChangeProperty(IntPtr display, IntPtr window, IntPtr property, IntPtr type, int format, int mode, ref IntPtr data, int count);
+
+        [DllImport("libX11.so.6")]
+        private static extern IntPtr XDefaultRootWindow(IntPtr display);
+
+        [DllImport("libX11.so.6")]
+        private static extern int XCloseDisplay(IntPtr display);
+
+        /// <summary>
+        /// Marks the form as the active window the way a window manager does (Xvfb runs none),
+        /// so that Form.ActiveForm returns it.
+        /// </summary>
+        public static void MarkActive(Form form)
+        {
+            IntPtr display = XOpenDisplay(null);
+            IntPtr window = form.Handle;
+            const int XA_WINDOW = 33, PropModeReplace = 0;
+            XChangeProperty(display, XDefaultRootWindow(display), XInternAtom(display, "_NET_ACTIVE_WINDOW", false),
+                new IntPtr(XA_WINDOW), 32, PropModeReplace, ref window, 1);
+            XCloseDisplay(display);
         }
 
         /// <summary>

@@ -45,6 +45,8 @@ namespace pelvavio.Windows.Forms
 			toolTip = new NativeWindow();
 			CreateParams cp = new CreateParams();
 			cp.ClassName = TOOLTIPS_CLASS;
+			// Mono's window manager driver cannot title a window with a null caption.
+			cp.Caption = string.Empty;
 			cp.Style = unchecked((int)0x80000000) | 0x2 | 0x1; // WS_POPUP|TTS_NOPREFIX|TTS_ALWAYSTIP
 			cp.Parent = tooltip.WindowHandle;
 			toolTip.CreateHandle(cp);
