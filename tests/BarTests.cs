@@ -134,8 +134,14 @@ namespace pelvavio.Tests
             text.Width = 100;
             bar.Panels.AddRange(new System.Windows.Forms.StatusBarPanel[] { progress, text });
             int dark = ColorCollection.EmbossDownDark.ToArgb();
+            progress.Value = 50;
 
-            Assert.Equal(dark, Drawing.PixelOf(bar, 101, 10));
+            using (Bitmap painted = Drawing.Paint(bar))
+            {
+                Assert.Equal(ColorCollection.RollOverBackGround.ToArgb(), painted.GetPixel(25, 10).ToArgb());
+                Assert.Equal(ColorCollection.BackGround.ToArgb(), painted.GetPixel(75, 10).ToArgb());
+                Assert.Equal(dark, painted.GetPixel(101, 10).ToArgb());
+            }
             progress.Maximum = 0;
             Assert.Equal(dark, Drawing.PixelOf(bar, 1, 10));
             Assert.NotEqual(dark, Drawing.PixelOf(bar, 101, 10));

@@ -163,6 +163,41 @@ namespace pelvavio.Tests
             Assert.True(pelvavio.Windows.Forms.RadioButton.NeededWidth("Option") > empty);
         }
 
+        [Fact]
+        public void RadioButton_DrawsTheImageOfItsState()
+        {
+            using (Graphics g = Graphics.FromImage(ImagesCPP.ImageContainer.Instance[ImagesCPP.ImageEnum.C_560_mercury3]))
+                g.Clear(Color.Red);
+            using (Graphics g = Graphics.FromImage(ImagesCPP.ImageContainer.Instance[ImagesCPP.ImageEnum.C_561_mercury3]))
+                g.Clear(Color.Blue);
+            pelvavio.Windows.Forms.RadioButton radio = new pelvavio.Windows.Forms.RadioButton();
+            Assert.Equal(Color.Blue.ToArgb(), Drawing.PixelOf(radio, 8, 8));
+            radio.Checked = true;
+            Assert.Equal(Color.Red.ToArgb(), Drawing.PixelOf(radio, 8, 8));
+            Assert.Equal(ColorCollection.BackGround.ToArgb(), Drawing.PixelOf(radio, 18, 1));
+        }
+
+        [Fact]
+        public void PlainButton_DrawsItsIconAndAFocusFrame()
+        {
+            using (Form form = new Form())
+            {
+                PlainButton button = new PlainButton(Drawing.Solid(Color.Red, 8, 8), Drawing.Solid(Color.Lime, 8, 8), null, true);
+                button.Size = new Size(40, 16);
+                form.Controls.Add(new System.Windows.Forms.TextBox());
+                form.Controls.Add(button);
+                form.Show();
+                Assert.Equal(Color.Red.ToArgb(), Drawing.PixelOf(button, 20, 8));
+                Assert.Equal(ColorCollection.BackGround.ToArgb(), Drawing.PixelOf(button, 2, 2));
+                button.PerformClick();
+                Assert.True(button.Checked);
+                Assert.Equal(Color.Lime.ToArgb(), Drawing.PixelOf(button, 20, 8));
+                button.Focus();
+                Assert.True(button.Focused);
+                Assert.Equal(Color.Gray.ToArgb(), Drawing.PixelOf(button, 2, 2));
+            }
+        }
+
         private class TestNumericUpDown : pelvavio.Windows.Forms.NumericUpDown
         {
             public void Enter() { OnMouseEnter(EventArgs.Empty); }

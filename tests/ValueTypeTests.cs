@@ -1,4 +1,7 @@
+using System;
 using System.Drawing;
+using System.Runtime.InteropServices;
+using pelvavio.Win32;
 using pelvavio.Base;
 using Xunit;
 
@@ -57,6 +60,51 @@ namespace pelvavio.Tests
             Assert.Equal(0, StandardFunctions.CountBits(0));
             Assert.Equal(3, StandardFunctions.CountBits(13));
             Assert.Equal(31, StandardFunctions.CountBits(int.MaxValue));
+        }
+
+        [DllImport("libc")]
+        private static extern IntPtr mmap(IntPtr addr, UIntPtr length, int prot, int flags, int fd, IntPtr offset);
+
+        [DllImport("libc")]
+        private static extern int munmap(IntPtr addr, UIntPtr length);
+
+        [Fact]
+        public void PelvavioLut_ReadsAndWritesDoublesInNativeMemory()
+        {
+            // The lut reads its pointer as 32 bits, so the memory must lie below 2 GB
+            // (PROT_READ|PROT_WRITE, MAP_PRIVATE|MAP_ANONYMOUS|MAP_32BIT).
+            UIntPtr size = new UIntPtr(4096);
+            IntPtr memory = mmap(IntPtr.Zero, size, 3, 0x02 | 0x20 | 0x40, -1, IntPtr.Zero);
+            try
+            {
+                pelvavioLut lut = new pelvavioLut();
+                lut.elementCount = 3;
+                lut.elementSize = sizeof(double);
+                lut.elements = memory;
+                lut.SetDoubleValue(0, 0.5);
+                lut.SetDoubleValue(2, -2.25);
+                Assert.Equal(new[] { 0.5, 0.0, -2.25 }, lut.DoubleValues);
+                Assert.Throws<ArgumentOutOfRangeException>(() => lut.SetDoubleValue(3, 1.0));
+                Assert.Throws<ArgumentOutOfRangeException>(() => lut.SetDoubleValue(-1, 1.0));
+            }
+            finally
+            {
+                munmap(memory, size);
+            }
+        }
+
+        [Fact]
+        public unsafe void Win32_MemcpyAndRect()
+        {
+            byte[] source = { 1, 2, 3, 4 };
+            byte[] target = new byte[4];
+            fixed (byte* s = source)
+            fixed (byte* t = target)
+                MSVCRT.memcpy(t, s, new UIntPtr(3));
+            Assert.Equal(new byte[] { 1, 2, 3, 0 }, target);
+
+            RECT r = new RECT { left = 10, top = 20, right = 30, bottom = 25 };
+            Assert.Equal(new Rectangle(10, 20, 20, 5), (Rectangle)r);
         }
     }
 }

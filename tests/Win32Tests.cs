@@ -80,6 +80,8 @@ namespace pelvavio.Tests
             Assert.True(batches[0][1].pkUp);
             Assert.Null(batches[1]);
             Assert.True(tablet.Utilized);
+            tablet.setActive(false);
+            Assert.False(tablet.Utilized);
         }
 
         [Fact]
