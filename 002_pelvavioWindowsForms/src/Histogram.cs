@@ -28,7 +28,7 @@ namespace pelvavio.Windows.Forms
         private RangeChangeHandler _rangeChangeHandler;
 		
 		/// <summary>
-		/// Stays null until setHistogram runs, and the image builders read it without a null check.
+		/// Its arrays stay null until setHistogram runs, and the image builders read it without a null check.
 		/// </summary>
 		private HistogramStruct _histogramValue;
 		/// <summary>
