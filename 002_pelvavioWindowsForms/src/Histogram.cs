@@ -28,7 +28,8 @@ namespace pelvavio.Windows.Forms
         private RangeChangeHandler _rangeChangeHandler;
 		
 		/// <summary>
-		/// Its arrays stay null until setHistogram runs, and the image builders read it without a null check.
+		/// Its arrays stay null until setHistogram runs, and the image builders read them without a
+		/// null check.
 		/// </summary>
 		private HistogramStruct _histogramValue;
 		/// <summary>
