@@ -127,6 +127,7 @@ namespace pelvavio.Tests
                 form.Controls.Add(box);
                 form.Show();
                 box.Text = "hello world";
+                box.Refresh();   // WM_PAINT: the border goes through the stand-in window DC
                 box.Select(5, 6);
                 box.ShortCutKeyPressed('x');
                 Assert.Equal("hello world", box.Text);

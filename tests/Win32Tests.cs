@@ -157,19 +157,5 @@ namespace pelvavio.Tests
             Assert.Equal(0.75f, FontCollection.dpiCorrection);
             Assert.Equal(8.25f, FontCollection.Arial11pxFont.Size);
         }
-
-        [Fact]
-        public void TextBox_PaintsItsBorderThroughTheWindowDC()
-        {
-            using (Form form = new Form())
-            {
-                pelvavio.Windows.Forms.TextBox box = new pelvavio.Windows.Forms.TextBox();
-                form.Controls.Add(box);
-                form.Show();
-                box.Text = "x";
-                box.Refresh();
-                Assert.True(box.IsHandleCreated);
-            }
-        }
     }
 }
