@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 using pelvavio.Base;
 using pelvavio.GUIBase.Helper;
@@ -111,7 +112,7 @@ namespace example
 
         private void ShowMessageBox()
         {
-            DialogResult result = PelvavioMessageBox.Show("Save the changes?", "Message box", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+            DialogResult result = PelvavioMessageBox.Show("Do you want to save the changes to the document before you close it?", "Message box", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
             _textPanel.Text = "Message box: " + result;
         }
 
@@ -125,9 +126,42 @@ namespace example
         [STAThread]
         public static void Main()
         {
-            // The library's quiet fallback language.
-            Language.Instance = null;
+            Language.Instance = new PlainLanguage();
             Application.Run(new MainForm());
+        }
+    }
+
+    /// <summary>
+    /// Plain words for the library's @Application.Generic.* captions ("@Application.Generic.Yes"
+    /// gives "Yes"); other ids come back unchanged, numbers use the current culture.
+    /// </summary>
+    public class PlainLanguage : Language
+    {
+        private const string _generic = "@Application.Generic.";
+
+        public override string getStringForId(string id)
+        {
+            return id.StartsWith(_generic) ? id.Substring(_generic.Length) : id;
+        }
+
+        public override double StringToDoubleCurrentCulture(string val)
+        {
+            return double.Parse(val, CultureInfo.CurrentCulture);
+        }
+
+        public override string DoubleToStringCurrentCulture(double val, string accuracy)
+        {
+            return val.ToString(accuracy, CultureInfo.CurrentCulture);
+        }
+
+        public override bool IsAsianLanguage
+        {
+            get { return false; }
+        }
+
+        public override string NumberDecimalSeparator
+        {
+            get { return CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator; }
         }
     }
 }

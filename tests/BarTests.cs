@@ -124,7 +124,7 @@ namespace pelvavio.Tests
         [Fact]
         public void StatusBar_EmptyProgressPanelTakesNoWidth()
         {
-            pelvavio.Windows.Forms.StatusBar bar = new pelvavio.Windows.Forms.StatusBar();
+            TestStatusBar bar = new TestStatusBar();
             bar.ShowPanels = true;
             bar.SizingGrip = false;
             bar.Size = new Size(300, 22);
@@ -132,7 +132,11 @@ namespace pelvavio.Tests
             progress.Width = 100;
             pelvavio.Windows.Forms.StatusBarPanel text = new pelvavio.Windows.Forms.StatusBarPanel();
             text.Width = 100;
-            bar.Panels.AddRange(new System.Windows.Forms.StatusBarPanel[] { progress, text });
+            StatusBarPanelButton button = new StatusBarPanelButton();
+            button.Width = 60;
+            bar.Panels.AddRange(new System.Windows.Forms.StatusBarPanel[] { progress, text, button });
+            int clicks = 0;
+            button.Click += (s, e) => clicks++;
             int dark = ColorCollection.EmbossDownDark.ToArgb();
             progress.Value = 50;
 
@@ -145,6 +149,9 @@ namespace pelvavio.Tests
             progress.Maximum = 0;
             Assert.Equal(dark, Drawing.PixelOf(bar, 1, 10));
             Assert.NotEqual(dark, Drawing.PixelOf(bar, 101, 10));
+            bar.Press(130);
+            bar.Release(130);
+            Assert.Equal(1, clicks);
         }
 
         [Fact]
@@ -214,6 +221,15 @@ namespace pelvavio.Tests
             Assert.Equal(-1.0, end);
         }
 
+        private static bool SameColumn(Bitmap a, Bitmap b, double fraction)
+        {
+            int x = (int)(fraction * a.Width);
+            for (int y = 1; y < a.Height - 1; y++)
+                if (a.GetPixel(x, y) != b.GetPixel(x, y))
+                    return false;
+            return true;
+        }
+
         [Fact]
         public void Histogram_LightsAndHighlightRange()
         {
@@ -228,6 +244,10 @@ namespace pelvavio.Tests
                 histogram.HighlightRange(0, 0);
                 using (Bitmap hidden = Drawing.Paint(histogram))
                     Assert.True(Drawing.SamePixels(plain, hidden));
+                histogram.HighlightRange(0.2, 0.6);
+                histogram.ClearRange();
+                using (Bitmap cleared = Drawing.Paint(histogram))
+                    Assert.True(Drawing.SamePixels(plain, cleared));
 
                 histogram.ShowShadows(0, 0);
                 using (Bitmap before = Drawing.Paint(histogram))
@@ -235,10 +255,35 @@ namespace pelvavio.Tests
                     histogram.Lights = new double[] { 0, 0.5, 1 };
                     using (Bitmap ignored = Drawing.Paint(histogram))
                         Assert.True(Drawing.SamePixels(before, ignored));
-                    histogram.Lights = new double[] { 0, 0.5, 1, 1 };
+                    histogram.Lights = new double[] { 0.25, 0.5, 1, 1 };
                     using (Bitmap shaded = Drawing.Paint(histogram))
-                        Assert.False(Drawing.SamePixels(before, shaded));
+                    {
+                        Assert.False(SameColumn(plain, shaded, 0.4));
+                        Assert.True(SameColumn(plain, shaded, 0.6));
+                    }
                 }
+                histogram.Hideshadows();
+                histogram.ShowHightlights(0.5, 0.75);
+                using (Bitmap highlights = Drawing.Paint(histogram))
+                {
+                    Assert.True(SameColumn(plain, highlights, 0.4));
+                    Assert.False(SameColumn(plain, highlights, 0.9));
+                }
+            }
+        }
+
+        [Fact]
+        public void Histogram_DrawsASingleChannelAtItsDefaultSize()
+        {
+            Histogram histogram = new Histogram();
+            histogram.setHistogram(Flat());
+            histogram.setVisibleColorChannel(ColorChannels.red);
+            using (Bitmap painted = Drawing.Paint(histogram))
+            {
+                bool red = false;
+                for (int x = 1; x < painted.Width - 1; x++)
+                    red |= painted.GetPixel(x, painted.Height - 3).ToArgb() == Color.Red.ToArgb();
+                Assert.True(red);
             }
         }
 

@@ -57,6 +57,18 @@ namespace pelvavio.Tests
         }
 
         [Fact]
+        public void Label_ShadowDrawsADropShadow()
+        {
+            pelvavio.Windows.Forms.Label label = TrimmedLabel("Shadow");
+            using (Bitmap plain = Drawing.Paint(label))
+            {
+                label.Shadow = true;
+                using (Bitmap shadowed = Drawing.Paint(label))
+                    Assert.False(Drawing.SamePixels(plain, shadowed));
+            }
+        }
+
+        [Fact]
         public void Label_EmbossAndTabControlEdges()
         {
             pelvavio.Windows.Forms.Label label = TrimmedLabel("");

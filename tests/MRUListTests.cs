@@ -35,6 +35,18 @@ namespace pelvavio.Tests
         }
 
         [Fact]
+        public void MRUList_CopyToGivesValuesMostRecentFirst()
+        {
+            MRUList list = new MRUList();
+            list.Add("a", 1);
+            list.Add("b", 2);
+            Assert.Equal(new object[] { 2, 1 }, new ArrayList(list).ToArray());
+            object[] copy = new object[3];
+            list.CopyTo(copy, 1);
+            Assert.Equal(new object[] { null, 2, 1 }, copy);
+        }
+
+        [Fact]
         public void MRUList_RefusesDuplicatesAndMissingKeys()
         {
             MRUList list = new MRUList();

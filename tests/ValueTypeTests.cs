@@ -33,9 +33,14 @@ namespace pelvavio.Tests
 
             PelvavioHSB hsb = new PelvavioHSB();
             hsb.FromColor(Color.FromArgb(0, 0, 255));
-            Assert.Equal(240.0 / 255, hsb.h, 6);
-            Assert.Equal(1.0 / 255, hsb.s, 6);
-            Assert.Equal(255, new PelvavioHSB { h = 3.0 }.ToColor().R);
+            Assert.Equal(240.0 / 360, hsb.h, 6);
+            Assert.Equal(1.0, hsb.s, 6);
+            Assert.Equal(0.5, hsb.b, 6);
+            foreach (Color color in new[] { Color.FromArgb(255, 0, 0), Color.FromArgb(0, 128, 128), Color.FromArgb(90, 90, 90) })
+            {
+                hsb.FromColor(color);
+                Assert.Equal(color.ToArgb(), hsb.ToColor().ToArgb());
+            }
         }
 
         [Fact]
@@ -60,21 +65,13 @@ namespace pelvavio.Tests
             Assert.Equal(0, StandardFunctions.CountBits(0));
             Assert.Equal(3, StandardFunctions.CountBits(13));
             Assert.Equal(31, StandardFunctions.CountBits(int.MaxValue));
+            Assert.Equal(29, StandardFunctions.CountBits(-8));
         }
-
-        [DllImport("libc")]
-        private static extern IntPtr mmap(IntPtr addr, UIntPtr length, int prot, int flags, int fd, IntPtr offset);
-
-        [DllImport("libc")]
-        private static extern int munmap(IntPtr addr, UIntPtr length);
 
         [Fact]
         public void PelvavioLut_ReadsAndWritesDoublesInNativeMemory()
         {
-            // The lut reads its pointer as 32 bits, so the memory must lie below 2 GB
-            // (PROT_READ|PROT_WRITE, MAP_PRIVATE|MAP_ANONYMOUS|MAP_32BIT).
-            UIntPtr size = new UIntPtr(4096);
-            IntPtr memory = mmap(IntPtr.Zero, size, 3, 0x02 | 0x20 | 0x40, -1, IntPtr.Zero);
+            IntPtr memory = Marshal.AllocHGlobal(3 * sizeof(double));
             try
             {
                 pelvavioLut lut = new pelvavioLut();
@@ -82,6 +79,7 @@ namespace pelvavio.Tests
                 lut.elementSize = sizeof(double);
                 lut.elements = memory;
                 lut.SetDoubleValue(0, 0.5);
+                lut.SetDoubleValue(1, 0.0);
                 lut.SetDoubleValue(2, -2.25);
                 Assert.Equal(new[] { 0.5, 0.0, -2.25 }, lut.DoubleValues);
                 Assert.Throws<ArgumentOutOfRangeException>(() => lut.SetDoubleValue(3, 1.0));
@@ -89,7 +87,7 @@ namespace pelvavio.Tests
             }
             finally
             {
-                munmap(memory, size);
+                Marshal.FreeHGlobal(memory);
             }
         }
 

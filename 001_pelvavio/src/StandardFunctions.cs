@@ -53,7 +53,7 @@ namespace pelvavio
             while (value != 0)
             {
                 sum += (value & 0x1);
-                value >>= 1;
+                value = (int)((uint)value >> 1);
             }
             return sum;
         }

@@ -80,6 +80,7 @@ namespace pelvavio.Windows.Forms
 			SetStyle(ControlStyles.UserPaint | ControlStyles.ResizeRedraw | ControlStyles.DoubleBuffer, true);
 			// Gives mid-gray (128,128,128) because the height constant happens to be 128.
 			this.BackColor = System.Drawing.Color.FromArgb(_histogramHeight, _histogramHeight, _histogramHeight);
+			this._singleChannelHistogramSize = new Rectangle(1, 1, Width - 2, Height - 2);
 		}
 		
 		public delegate void RangeChangeHandler(object sender, double start, double end);
@@ -203,6 +204,7 @@ namespace pelvavio.Windows.Forms
 		public void ClearRange()
 		{
 			_rangeStart = _rangeEnd = 0;
+			_showrange = false;
 			this.Refresh();
 		}
   		
@@ -404,10 +406,8 @@ namespace pelvavio.Windows.Forms
           				Rectangle rectImageSize = new Rectangle(1, 1, drawingStart, height);
           				g.FillRectangle(this._brushDarkGray, rectImageSize);
           				g.DrawImage(histoToDraw, rectImageSize, rectHistoTintImage, GraphicsUnit.Pixel);
-          				// The third Rectangle argument is a width, so histoEnd and drawingEnd are
-          				// used here as widths, not end positions.
-          				rectHistoTintImage = new Rectangle(histoStart, 0, histoEnd, histoToDraw.Height); 
-          				rectImageSize = new Rectangle(drawingStart + 1, 1, drawingEnd, height);
+          				rectHistoTintImage = new Rectangle(histoStart, 0, histoEnd - histoStart, histoToDraw.Height); 
+          				rectImageSize = new Rectangle(drawingStart + 1, 1, drawingEnd - drawingStart, height);
           				g.FillRectangle(this._brushDarkGray, rectImageSize);
           				g.DrawImage(histoToDraw, rectImageSize, rectHistoTintImage, GraphicsUnit.Pixel);
         			}
@@ -423,8 +423,8 @@ namespace pelvavio.Windows.Forms
           				Rectangle rectImageSize = new Rectangle(drawingStart + 1, 1, drawingEnd - drawingStart, this.Height);
           				g.FillRectangle(this._brushDarkGray, rectImageSize);
           				g.DrawImage(histoToDraw, rectImageSize, rectHistoTintImage, GraphicsUnit.Pixel);
-          				rectHistoTintImage = new Rectangle(histoStart, 0, histoEnd - histoStart, histoToDraw.Height); 
-          				rectImageSize = new Rectangle(drawingStart + 1, 1, this.Width - drawingEnd, this.Height);
+          				rectHistoTintImage = new Rectangle(histoEnd, 0, histoToDraw.Width - histoEnd, histoToDraw.Height); 
+          				rectImageSize = new Rectangle(drawingEnd + 1, 1, this.Width - drawingEnd, this.Height);
           				g.FillRectangle(this._brushDarkGray, rectImageSize);
           				g.DrawImage(histoToDraw, rectImageSize, rectHistoTintImage, GraphicsUnit.Pixel);
         			}
@@ -467,8 +467,6 @@ namespace pelvavio.Windows.Forms
   		private void drawSingleChannel(Graphics g, Bitmap histogram)
   		{
   			if (histogram == null) return;
-  			// The rectangle is only set in OnSizeChanged; until a resize it is empty and nothing
-  			// appears.
   			g.DrawImage(histogram, _singleChannelHistogramSize);
 		}
   

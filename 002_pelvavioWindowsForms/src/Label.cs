@@ -219,9 +219,9 @@ namespace pelvavio.Windows.Forms
 		/// </remarks>
 		protected override void  OnPaint(PaintEventArgs e)
 		{
-			// The one-pixel drop shadow is drawn only when the fore colour equals the shadow
-			// palette text colour; the Shadow property is never consulted here.
-			bool shadow = ForeColor == ColorCollection.ShadowPaletteText ;
+			// The one-pixel drop shadow is drawn when Shadow is set or the fore colour equals the
+			// shadow palette text colour.
+			bool shadow = _shadowLabel || ForeColor == ColorCollection.ShadowPaletteText ;
 			using( SolidBrush sb = new SolidBrush( ForeColor ))
 			{
 				string	txt = Text;

@@ -136,6 +136,11 @@ namespace pelvavio.Windows.Forms
             
 			foreach(StatusBarPanel pnl in Panels)
 			{
+				if(pnl as StatusBarPanelProgress != null)
+				{
+					if(((StatusBarPanelProgress)pnl).Maximum == ((StatusBarPanelProgress)pnl).Minimum)
+						continue;
+				}
 				int width = Math.Min(pnl.MaxWidth, pnl.Width);
                   
 				Rect = new Rectangle(x, Rect.Top, width, Rect.Height);

@@ -157,6 +157,10 @@ namespace pelvavio.Base
 		}
 		public void CopyTo(Array array, int index)
 		{
+			for( int i = 0; i < _internalList.Count; i++ )
+			{
+				array.SetValue(_internalDir[_internalList[i]], index + i);
+			}
 		}
 		object _syncRoot = new object();
 		public object SyncRoot

@@ -78,24 +78,33 @@ namespace pelvavio.Base
         public double s;
         public double b;
         /// <summary>
-        /// Each field is scaled straight into an RGB channel, so h, s and b are read as red, green
-        /// and blue.
+        /// h, s and b are System.Drawing's hue, saturation and brightness (lightness) as fractions
+        /// in 0..1, the hue as a part of 360 degrees; ToColor turns them back into red, green and blue.
         /// </summary>
         public System.Drawing.Color ToColor()
         {
+            double q = this.b < 0.5 ? this.b * (1 + s) : this.b + s - this.b * s;
+            double p = 2 * this.b - q;
             // Math.Min caps the high end at 255 only; negative fields still make FromArgb throw.
-            int r = (int)Math.Min(255, Math.Round(h * 255));
-            int g = (int)Math.Min(255, Math.Round(s * 255));
-            int b = (int)Math.Min(255, Math.Round(this.b * 255));
+            int r = (int)Math.Min(255, Math.Round(HueToChannel(p, q, h + 1.0 / 3) * 255));
+            int g = (int)Math.Min(255, Math.Round(HueToChannel(p, q, h) * 255));
+            int b = (int)Math.Min(255, Math.Round(HueToChannel(p, q, h - 1.0 / 3) * 255));
             return System.Drawing.Color.FromArgb(r, g, b);
+        }
+        private static double HueToChannel(double p, double q, double t)
+        {
+            if (t < 0) t += 1;
+            if (t > 1) t -= 1;
+            if (t < 1.0 / 6) return p + (q - p) * 6 * t;
+            if (t < 0.5) return q;
+            if (t < 2.0 / 3) return p + (q - p) * (2.0 / 3 - t) * 6;
+            return p;
         }
         public void FromColor(System.Drawing.Color color)
         {
-            // GetHue returns degrees up to 360, so after dividing by 255 h can exceed 1, which
-            // ToColor then caps.
-            h = (double)color.GetHue() / 255;
-            s = (double)color.GetSaturation() / 255;
-            b = (double)color.GetBrightness() / 255;
+            h = (double)color.GetHue() / 360;
+            s = (double)color.GetSaturation();
+            b = (double)color.GetBrightness();
         }
     }
     public struct PelvavioRGB
@@ -131,8 +140,7 @@ namespace pelvavio.Base
             get
             {
                 double[] returnVal = new double[elementCount];
-                // ToInt32 throws on a 64-bit process when the address does not fit in 32 bits.
-                double* p = (double*)elements.ToInt32();
+                double* p = (double*)elements.ToPointer();
                 for (int i = 0; i < elementCount; i++)
                 {
                     returnVal[i] = *p;
@@ -149,7 +157,7 @@ namespace pelvavio.Base
                 throw new ArgumentOutOfRangeException();
             if (index >= elementCount)
                 throw new ArgumentOutOfRangeException();
-            double* p = (double*)elements.ToInt32();
+            double* p = (double*)elements.ToPointer();
             p[index] = value;
         }
     }

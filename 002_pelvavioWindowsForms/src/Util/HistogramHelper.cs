@@ -27,17 +27,17 @@ namespace pelvavio.Windows.Forms.Util
 
             if (normalized.valueArray_0 != null)
             {
-                List<double> alvalueArray_0 = new List<double>();
-                alvalueArray_0.AddRange(normalized.valueArray_0);
+                List<double> allValues = new List<double>();
+                allValues.AddRange(normalized.valueArray_0);
                 double max = 0.0;
-                if (alvalueArray_0.Count > 0)
+                if (allValues.Count > 0)
                 {
-                    alvalueArray_0.Sort();
+                    allValues.Sort();
                     // Uses the 98th percentile as the reference so a few spikes do not flatten the
                     // rest; 100 values give index 98, and a single value gives index 0.
-                    int percentIndex = (int)((double)alvalueArray_0.Count * 0.98);
+                    int percentIndex = (int)((double)allValues.Count * 0.98);
                     // The clamp keeps the index within the list for any non-empty count.
-                    max = alvalueArray_0[Math.Max(0, Math.Min(alvalueArray_0.Count - 1, percentIndex))];
+                    max = allValues[Math.Max(0, Math.Min(allValues.Count - 1, percentIndex))];
                 }
                 //if dirty, normalize the histogram
                 if (max != 0)
@@ -50,16 +50,16 @@ namespace pelvavio.Windows.Forms.Util
             // kept; if any of them is null none are scaled.
             if (normalized.valueArray_1 != null && normalized.valueArray_2 != null && normalized.valueArray_3 != null)
             {
-                List<double> alvalueArray_0 = new List<double>();
-                alvalueArray_0.AddRange(normalized.valueArray_1);
-                alvalueArray_0.AddRange(normalized.valueArray_2);
-                alvalueArray_0.AddRange(normalized.valueArray_3);
+                List<double> allValues = new List<double>();
+                allValues.AddRange(normalized.valueArray_1);
+                allValues.AddRange(normalized.valueArray_2);
+                allValues.AddRange(normalized.valueArray_3);
                 double max = 0.0;
-                if (alvalueArray_0.Count > 0)
+                if (allValues.Count > 0)
                 {
-                    alvalueArray_0.Sort();
-                    int percentIndex = (int)((double)alvalueArray_0.Count * 0.98);
-                    max = alvalueArray_0[Math.Max(0, Math.Min(alvalueArray_0.Count - 1, percentIndex))];
+                    allValues.Sort();
+                    int percentIndex = (int)((double)allValues.Count * 0.98);
+                    max = allValues[Math.Max(0, Math.Min(allValues.Count - 1, percentIndex))];
                 }
                 //if dirty, normalize the histogram
                 if (max != 0)
