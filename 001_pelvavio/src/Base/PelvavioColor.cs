@@ -79,7 +79,8 @@ namespace pelvavio.Base
         public double b;
         /// <summary>
         /// h, s and b are System.Drawing's hue, saturation and brightness (lightness) as fractions
-        /// in 0..1, the hue as a part of 360 degrees; ToColor turns them back into red, green and blue.
+        /// in 0..1, the hue as a part of 360 degrees; ToColor turns them back into red, green and
+        /// blue.
         /// </summary>
         public System.Drawing.Color ToColor()
         {
