@@ -2,7 +2,8 @@
  * Stand-in for wintab32.dll, the tablet driver: one tablet with one pen. Mono reaches the
  * ordinal entry points ("#20" ...) through the dllentry lines of pelvavio.dll.config.
  * Pen movement comes from the device; here wintab_queue_packet, called only by tests and
- * tries, puts a packet into the queue of the context opened last.
+ * tries, puts a packet into the queue of the context opened last, and wintab_set_device_name
+ * names the device; an empty name is a machine with no tablet attached.
  */
 #include <stdint.h>
 #include <stdlib.h>
@@ -44,13 +45,13 @@ typedef struct {
 	int count;
 } CONTEXT;
 
-static const char device_name[] = "Stand-in tablet";
+static char device_name[512] = "Stand-in tablet";
 static CONTEXT *last_opened;
 
 static void default_context(LOGCONTEXT *lc)
 {
 	memset(lc, 0, sizeof *lc);
-	strcpy(lc->lcName, device_name);
+	strncpy(lc->lcName, device_name, sizeof lc->lcName - 1);
 	lc->lcOptions = CXO_SYSTEM;
 	lc->lcMsgBase = WT_DEFBASE;
 	lc->lcPktRate = 100;
@@ -67,9 +68,11 @@ static void default_context(LOGCONTEXT *lc)
 unsigned WTInfo(unsigned category, unsigned index, void *output)
 {
 	if (category == WTI_DEVICES && index == DVC_NAME) {
+		if (!device_name[0])
+			return 0;
 		if (output)
-			memcpy(output, device_name, sizeof device_name);
-		return sizeof device_name;
+			memcpy(output, device_name, strlen(device_name) + 1);
+		return strlen(device_name) + 1;
 	}
 	if (category == WTI_DEFSYSCTX) {
 		if (output)
@@ -154,4 +157,9 @@ void *wintab_queue_packet(uint32_t serial, uint32_t cursor, uint32_t buttons, in
 	p->y = y;
 	p->pressure = pressure;
 	return last_opened;
+}
+
+void wintab_set_device_name(const char *name)
+{
+	strncpy(device_name, name, sizeof device_name - 1);
 }

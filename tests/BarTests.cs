@@ -65,6 +65,13 @@ namespace pelvavio.Tests
             Assert.True(Drawing.WaitFor(() => bar.Value == 98));
             Assert.Equal(-2, bar.Step);
             bar.DrawAsWorkingIndicator = false;
+
+            // Switched on twice, then off: no timer is left running.
+            bar.DrawAsWorkingIndicator = true;
+            bar.DrawAsWorkingIndicator = true;
+            bar.DrawAsWorkingIndicator = false;
+            int stopped = bar.Value;
+            Assert.False(Drawing.WaitFor(() => bar.Value != stopped, 0.5));
         }
 
         [Fact]
@@ -276,14 +283,22 @@ namespace pelvavio.Tests
         public void Histogram_DrawsASingleChannelAtItsDefaultSize()
         {
             Histogram histogram = new Histogram();
+            histogram.setHistogramBackColor(Color.Blue);
+            // The data arrives in the luminance view; the red view builds its own image.
+            histogram.setVisibleColorChannel(ColorChannels.luminance);
             histogram.setHistogram(Flat());
             histogram.setVisibleColorChannel(ColorChannels.red);
             using (Bitmap painted = Drawing.Paint(histogram))
             {
-                bool red = false;
+                bool red = false, blue = false;
                 for (int x = 1; x < painted.Width - 1; x++)
+                {
                     red |= painted.GetPixel(x, painted.Height - 3).ToArgb() == Color.Red.ToArgb();
+                    blue |= painted.GetPixel(x, 3).ToArgb() == Color.Blue.ToArgb();
+                }
                 Assert.True(red);
+                // The back colour set for the histogram outlives the luminance view.
+                Assert.True(blue);
             }
         }
 

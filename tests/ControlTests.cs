@@ -164,6 +164,12 @@ namespace pelvavio.Tests
                 box.Select(1, 3);
                 box.ShortCutKeyPressed((char)0x7F);
                 Assert.Equal("aef", box.Text);
+                // A partly filled mask: the selection reaches past the end of Text.
+                box.Mask = "000-000";
+                box.Text = "123";
+                box.SelectAll();
+                box.ShortCutKeyPressed((char)0x7F);
+                Assert.Equal("", box.Text.Trim(' ', '-'));
                 Assert.Equal(box.Handle, box.WindowHandle);
             }
         }

@@ -145,6 +145,10 @@ namespace pelvavio.Tests
             Assert.Equal("README\tText", new CheckableListItem("README\tText").ToString());
             Assert.Equal("Makefile\tText", new CheckableListItem(@"C:\x\Makefile" + "\tText").ToString());
             Assert.False(new CheckableListItem("a\tb", false).Checkable);
+            // Without a tab the whole text is the path.
+            CheckableListItem plain = new CheckableListItem(@"C:\x\notes.txt");
+            Assert.Equal(@"C:\x\notes.txt", plain.FullFilename);
+            Assert.Equal("notes\t", plain.ToString());
         }
 
         [Fact]

@@ -87,11 +87,11 @@ namespace pelvavio.Tests
         }
 
         /// <summary>
-        /// Pumps messages until the condition holds or five seconds have passed.
+        /// Pumps messages until the condition holds or the seconds have passed.
         /// </summary>
-        public static bool WaitFor(Func<bool> condition)
+        public static bool WaitFor(Func<bool> condition, double seconds = 5)
         {
-            DateTime end = DateTime.Now.AddSeconds(5);
+            DateTime end = DateTime.Now.AddSeconds(seconds);
             while (!condition())
             {
                 if (DateTime.Now > end)

@@ -12,7 +12,7 @@ namespace pelvavio.Tests
             Assert.Equal("c.txt", IOHelper.FileName(@"C:\a\c.txt"));
             Assert.Equal("c", IOHelper.FileName("c"));
             Assert.Equal("c", IOHelper.FileNameWithoutExt(@"C:\a\c.txt"));
-            Assert.Equal("a", IOHelper.FileNameWithoutExt(@"C:\a.b\c"));
+            Assert.Equal("c", IOHelper.FileNameWithoutExt(@"C:\a.b\c"));
             Assert.Equal(@"C:\a\c.txt", IOHelper.JoinPath(@"C:\a", "c.txt"));
             Assert.Equal(@"C:\a\c.txt", IOHelper.JoinPath(@"C:\a\", "c.txt"));
             Assert.Equal(@"C:\a\\c.txt", IOHelper.JoinPath(@"C:\a\", @"\c.txt"));
@@ -32,6 +32,8 @@ namespace pelvavio.Tests
             Assert.False(IOHelper.IsFileNameValid("a:b"));
             Assert.False(IOHelper.IsFileNameValid("a*b"));
             Assert.False(IOHelper.IsFileNameValid("a/b"));
+            Assert.False(IOHelper.IsFileNameValid("a?b"));
+            Assert.False(IOHelper.IsFileNameValid("a\"b"));
             Assert.True(IOHelper.IsFileNameValid(new string('a', IOHelper.MAXPATH - 1)));
             Assert.False(IOHelper.IsFileNameValid(new string('a', IOHelper.MAXPATH)));
         }
@@ -43,7 +45,7 @@ namespace pelvavio.Tests
             Assert.Equal("a b", IOHelper.MakeFileNameValid("a*b"));
             Assert.Equal("a b", IOHelper.MakeFileNameValid("a_*b"));
             Assert.Equal("name", IOHelper.MakeFileNameValid("name..."));
-            Assert.True(IOHelper.IsFileNameValid(IOHelper.MakeFileNameValid("x<y>z:|")));
+            Assert.True(IOHelper.IsFileNameValid(IOHelper.MakeFileNameValid("x<y>z:|?\"")));
         }
 
         [Fact]

@@ -53,7 +53,9 @@ namespace pelvavio.Tests
             Assert.Null(list.Peek());
             list.Add("a", 1);
             Assert.Throws<ArgumentException>(() => list.Add("a", 2));
-            Assert.Throws<ArgumentException>(() => list["a"] = 2);
+            list["a"] = 2;
+            Assert.Equal(2, list.Peek());
+            Assert.Equal(1, list.Count);
             Assert.Throws<ArgumentOutOfRangeException>(() => list["x"]);
         }
 
@@ -92,6 +94,9 @@ namespace pelvavio.Tests
             Assert.False(list.TryGetValue("x", out value));
             Assert.True(((IDictionary<string, int>)list).Remove("b"));
             Assert.False(((IDictionary<string, int>)list).Remove("b"));
+            Assert.False(list.Remove(new KeyValuePair<string, int>("b", 2)));
+            Assert.True(list.Remove(new KeyValuePair<string, int>("c", 0)));
+            list.Add("c", 3);
             Assert.Equal(2, list.Values.Count);
         }
 
@@ -101,7 +106,9 @@ namespace pelvavio.Tests
             MRUList<string, int> list = new MRUList<string, int>();
             Assert.Throws<ArgumentNullException>(() => list.Peek());
             list.Add("a", 1);
-            Assert.Throws<ArgumentException>(() => list["a"] = 5);
+            list["a"] = 5;
+            Assert.Equal(5, list.Peek());
+            Assert.Equal(1, list.Count);
             Assert.Throws<ArgumentOutOfRangeException>(() => list["x"]);
 
             list.Add("b", 2);
@@ -112,13 +119,14 @@ namespace pelvavio.Tests
             list.MoveItemToTop("a");
             Assert.Throws<InvalidOperationException>(() => e.MoveNext());
 
-            // arrayIndex picks the first source item and its slot alike.
-            KeyValuePair<string, int>[] array = new KeyValuePair<string, int>[3];
+            // Every pair is copied, most recent first, from array[arrayIndex] on.
+            KeyValuePair<string, int>[] array = new KeyValuePair<string, int>[4];
             list.CopyTo(array, 1);
             Assert.Null(array[0].Key);
-            Assert.Equal("c", array[1].Key);
-            Assert.Equal(new KeyValuePair<string, int>("b", 2), array[2]);
-            Assert.Throws<ArgumentException>(() => list.CopyTo(array, 3));
+            Assert.Equal("a", array[1].Key);
+            Assert.Equal("c", array[2].Key);
+            Assert.Equal(new KeyValuePair<string, int>("b", 2), array[3]);
+            Assert.Throws<ArgumentException>(() => list.CopyTo(array, 2));
             Assert.Throws<ArgumentException>(() => list.CopyTo(new KeyValuePair<string, int>[2], 0));
         }
     }

@@ -31,6 +31,7 @@ namespace pelvavio.Tests
             Assert.Equal("Ctrl+Shift+S", ShortcutText(Keys.Control | Keys.Shift | Keys.S));
             Assert.Equal("5+Ctrl", ShortcutText(Keys.Control | Keys.D5));
             Assert.Equal("Ctrl", ShortcutText(Keys.Control));
+            Assert.Equal("+", ShortcutText(Keys.Oemplus));
             Assert.Null(ShortcutText(Keys.None));
         }
 
@@ -110,6 +111,8 @@ namespace pelvavio.Tests
                 System.Windows.Forms.Button[] b = ButtonsOf(box);
                 string[] texts = { text1, text2, text3 };
                 DialogResult[] results = { result1, result2, result3 };
+                if (text3 != null)
+                    Assert.True(b[2].Right <= box.ClientSize.Width);
                 for (int i = 0; i < 3; i++)
                 {
                     Assert.Equal(texts[i] != null, b[i].Visible);
@@ -170,6 +173,15 @@ namespace pelvavio.Tests
             {
                 Assert.Equal(DialogResult.No, PelvavioMessageBox.Show("Save?", "Caption", MessageBoxButtons.YesNoCancel,
                     MessageBoxIcon.Question, MessageBoxDefaultButton.Button2));
+            }
+            // A box placed by its caller stays where it was put.
+            using (PressDefaultButtonSoon())
+            using (PelvavioMessageBox box = new PelvavioMessageBox("Placed", "", MessageBoxButtons.OK,
+                MessageBoxIcon.None, MessageBoxDefaultButton.Button2))
+            {
+                box.Location = new Point(40, 50);
+                Assert.Equal(DialogResult.OK, box.ShowDialog());
+                Assert.Equal(FormStartPosition.Manual, box.StartPosition);
             }
         }
 

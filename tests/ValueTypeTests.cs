@@ -103,6 +103,11 @@ namespace pelvavio.Tests
 
             RECT r = new RECT { left = 10, top = 20, right = 30, bottom = 25 };
             Assert.Equal(new Rectangle(10, 20, 20, 5), (Rectangle)r);
+
+            // The DWM classes go to the native side as structures.
+            Assert.Equal(16, Marshal.SizeOf(typeof(DWMapi.MARGINS)));
+            Assert.True(Marshal.SizeOf(typeof(DWMapi.DWM_BLURBEHIND)) >= 16);
+            Assert.Equal(3, (int)GDI.STRETCHBLTMODE.STRETCH_DELETESCANS);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using pelvavio.Base.TabletSupport;
@@ -25,6 +26,10 @@ namespace pelvavio.Tests
         // The stand-in's own export: queues a packet as the pen would and returns its context.
         [DllImport("libwinstubs.so")]
         private static extern IntPtr wintab_queue_packet(uint serial, uint cursor, uint buttons, int x, int y, uint pressure);
+
+        // The stand-in's own export: the name the device reports; empty means no tablet.
+        [DllImport("libwinstubs.so")]
+        private static extern void wintab_set_device_name(string name);
 
         [Fact]
         public void NativeWindowWithEvent_HandlerSeesTheWindowsMessages()
@@ -82,6 +87,25 @@ namespace pelvavio.Tests
             Assert.True(tablet.Utilized);
             tablet.setActive(false);
             Assert.False(tablet.Utilized);
+        }
+
+        [Fact]
+        public void TabletContext_SupportFollowsTheDeviceName()
+        {
+            FieldInfo probed = typeof(TabletContext).GetField("s_tabletSupported", BindingFlags.NonPublic | BindingFlags.Static);
+            try
+            {
+                wintab_set_device_name("");
+                probed.SetValue(null, -1);
+                Assert.False(TabletContext.hasTabletSupport());
+                // No name, no answer: the next call asks the driver again.
+                wintab_set_device_name(new string('T', 400));
+                Assert.True(TabletContext.hasTabletSupport());
+            }
+            finally
+            {
+                wintab_set_device_name("Stand-in tablet");
+            }
         }
 
         [Fact]

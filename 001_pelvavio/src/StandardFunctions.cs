@@ -36,12 +36,17 @@ namespace pelvavio
         {
             BitmapData data = bmp.LockBits(new Rectangle(0,0,bmp.Width,bmp.Height),ImageLockMode.WriteOnly,bmp.PixelFormat);
             // Other pixel formats are locked and unlocked with no output.
-            if(bmp.PixelFormat==PixelFormat.Format24bppRgb)
-                imdebug("bgr w=%d h=%d %p",data.Width,data.Height,data.Scan0);
-            else if(bmp.PixelFormat==PixelFormat.Format32bppArgb|| bmp.PixelFormat==PixelFormat.Format32bppRgb)
-                imdebug("abgr w=%d h=%d %p",data.Width,data.Height,data.Scan0);
-
-            bmp.UnlockBits(data);
+            try
+            {
+                if(bmp.PixelFormat==PixelFormat.Format24bppRgb)
+                    imdebug("bgr w=%d h=%d %p",data.Width,data.Height,data.Scan0);
+                else if(bmp.PixelFormat==PixelFormat.Format32bppArgb|| bmp.PixelFormat==PixelFormat.Format32bppRgb)
+                    imdebug("abgr w=%d h=%d %p",data.Width,data.Height,data.Scan0);
+            }
+            finally
+            {
+                bmp.UnlockBits(data);
+            }
         }
 
         /// <summary>

@@ -17,13 +17,17 @@ namespace pelvavio.Windows.Forms
 
         public CheckableListItem(string text)		//!<コンストラクタ
         {
-            // Text is expected as "path<TAB>type"; with no tab both fields stay null, and ToString
-            // and FullFilename then throw.
+            // Text is expected as "path<TAB>type"; with no tab the whole text is the path and the
+            // type stays null.
             string[] splited = text.Split('\t');
             if (splited.Length > 1)
             {
                 fullFilename = splited[0];
                 type = splited[1];
+            }
+            else
+            {
+                fullFilename = text;
             }
         }
 
@@ -38,6 +42,10 @@ namespace pelvavio.Windows.Forms
             {
                 fullFilename = splited[0];
                 type = splited[1];
+            }
+            else
+            {
+                fullFilename = text;
             }
         }
 

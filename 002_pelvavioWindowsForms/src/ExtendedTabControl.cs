@@ -118,6 +118,7 @@ namespace pelvavio.Windows.Forms
 				OnDrawItem(new DrawItemEventArgs(e.Graphics, this.Font,
 				tabRect, i, (this.SelectedIndex == i) ? DrawItemState.Selected : DrawItemState.None));
 			}
+			border.Dispose();
 			if(this.SelectedIndex != -1)
 			{
 				Rectangle seltab = this.GetTabRect(this.SelectedIndex);
@@ -186,6 +187,7 @@ namespace pelvavio.Windows.Forms
 						// then updates at once.
 						invalidate.Union(outer);
 						this.Invalidate(invalidate);
+						invalidate.Dispose();
 						this.Update();
 					}
 				}

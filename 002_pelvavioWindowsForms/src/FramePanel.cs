@@ -130,7 +130,7 @@ namespace pelvavio.Windows.Forms
         public pelvavio.Base.EmbossStyles FrameStyle
         {
             get { return _frame; }
-            set { _frame = value; }
+            set { _frame = value; Invalidate(); }
         }
 
         /// <summary>

@@ -191,8 +191,8 @@ namespace pelvavio.Windows.Forms
 			// Normalizing keeps the bin values within 0..1, which the 128-pixel scaling below
 			// relies on.
 			_histogramValue = HistogramHelper.normalizeHistogram(histo);
-			// In Luminance mode the mix image is not rebuilt, so it may be stale when the user
-			// switches back to Mix.
+			// In Luminance mode the mix image is not rebuilt here; setVisibleColorChannel builds
+			// the images of the channel it switches to.
 			if (_showingChannel != ColorChannels.luminance)
 			{
 				createHistogramMixImage();
@@ -211,6 +211,11 @@ namespace pelvavio.Windows.Forms
   		public void setVisibleColorChannel(ColorChannels showingChannel)
   		{
   			_showingChannel = showingChannel;
+  			if (_showingChannel != ColorChannels.luminance)
+			{
+  			    createHistogramMixImage();
+			}
+    		createHistogramImages();
   			this.Refresh();
   		}
   		
@@ -472,14 +477,15 @@ namespace pelvavio.Windows.Forms
   
 		private void createHistogramImages()
   		{
+  			Color backColor = this._histogramBackColor;
   			if (_showingChannel != ColorChannels.luminance)
 			{
   				createHistogramRGBImages();
 			}
   			else
   			{
-	  			// Luminance mode permanently overwrites the configured back colour with white.
-	  			this._histogramBackColor = Color.White;
+	  			// Luminance mode draws on white and keeps the configured back colour for the others.
+	  			backColor = Color.White;
 			}
 			
 			if (_histogramLuminance != null) {_histogramLuminance.Dispose();}
@@ -490,7 +496,7 @@ namespace pelvavio.Windows.Forms
   			    && _histogramValue.valueArray_2 != null && _histogramValue.valueArray_3 != null)
   			{
   				Graphics lumGraphics = Graphics.FromImage(_histogramLuminance);
-			    using (SolidBrush brush = new SolidBrush(this._histogramBackColor))
+			    using (SolidBrush brush = new SolidBrush(backColor))
 			    {
 			        lumGraphics.FillRectangle(brush, 
 	                                  new Rectangle(new Point(0, 0), 

@@ -263,6 +263,8 @@ namespace pelvavio.Windows.Forms
 						e.Graphics.Transform = m;
 						e.Graphics.DrawString( txt, Font, sb, 1, 0 );
 						e.Graphics.Transform = oldM;
+						m.Dispose();
+						oldM.Dispose();
 					}
 				}
 				else					// Üblicher Text

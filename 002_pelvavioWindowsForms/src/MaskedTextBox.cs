@@ -142,10 +142,12 @@ namespace pelvavio.Windows.Forms
 			//fix mask selection being screwed up by ctrl+backspace
       		int _caretPos = this.CaretPosition;  //store position here because selection does not carry to deselection cycles
       		// 0x7F comes from Ctrl+Backspace; the caret is restored after Text is replaced,
-      		// because replacing Text resets it.
+      		// because replacing Text resets it. Text leaves out the unfilled positions at the end
+      		// of the mask, which the selection may still cover.
       		if (ch == (char)0x7F && this.SelectionLength != 0)  //pass control+delete
       		{
-      			this.Text = this.Text.Remove(this.SelectionStart, this.SelectionLength);
+      			int start = Math.Min(this.SelectionStart, this.Text.Length);
+      			this.Text = this.Text.Remove(start, Math.Min(this.SelectionLength, this.Text.Length - start));
       			this.CaretPosition = _caretPos;
       		}
 		}

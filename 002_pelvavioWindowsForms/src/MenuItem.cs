@@ -184,14 +184,19 @@ namespace pelvavio.Windows.Forms
 			set
 			{
 				_shortCut = value;
+				_shortcutText = null;
 				// Only Keys values that also exist in the Shortcut enum reach the base class, so
 				// the native menu registers the accelerator; Delete is kept out of it even though
-				// it is defined. Any other combination is stored only in _shortCut and shows up
-				// only through ShortcutText.
+				// it is defined. Any other combination clears the base accelerator, is stored only
+				// in _shortCut and shows up only through ShortcutText.
 				if (Enum.IsDefined(typeof(System.Windows.Forms.Shortcut), (int)value)
 					&& (value != System.Windows.Forms.Keys.Delete))
 				{
 					base.Shortcut = (System.Windows.Forms.Shortcut)value;
+				}
+				else
+				{
+					base.Shortcut = System.Windows.Forms.Shortcut.None;
 				}
 			}
 		}
@@ -274,8 +279,8 @@ namespace pelvavio.Windows.Forms
 		string _shortcutText;
 		public string ShortcutText
 		{
-			// A value set from outside, or one computed earlier, is returned as is. The cache is
-			// never cleared, so changing Shortcut after the first read does not update the text.
+			// A value set from outside, or one computed earlier, is returned as is. Setting
+			// Shortcut clears it, so the text follows the new key.
 			get
 			{
 				if (_shortcutText != null)
@@ -307,31 +312,30 @@ namespace pelvavio.Windows.Forms
 						keys &= ~System.Windows.Forms.Keys.Alt;
 					}
 
-					// These keys are matched by bit masks, so a key whose value shares all the
-					// mask's bits also matches. The modifier text is rotated behind the key,
-					// dropping its trailing "+": Ctrl+Oemplus becomes "++Ctrl". With no modifier,
-					// seq is empty and Substring(0, -1) throws.
-					if ((keys & System.Windows.Forms.Keys.Oemplus) == System.Windows.Forms.Keys.Oemplus)
+					// The modifiers are gone from keys here, so each key is compared whole. The
+					// modifier text is rotated behind the key, dropping its trailing "+":
+					// Ctrl+Oemplus becomes "++Ctrl", and Oemplus alone "+".
+					if (keys == System.Windows.Forms.Keys.Oemplus)
 					{
-						seq = string.Format("++{0}", seq.Substring(0, seq.Length - 1));
+						seq = seq == "" ? "+" : string.Format("++{0}", seq.Substring(0, seq.Length - 1));
 					}
 					else
-						if ((keys & System.Windows.Forms.Keys.OemMinus) == System.Windows.Forms.Keys.OemMinus)
+						if (keys == System.Windows.Forms.Keys.OemMinus)
 						{
-							seq = string.Format("-+{0}", seq.Substring(0, seq.Length - 1));
+							seq = seq == "" ? "-" : string.Format("-+{0}", seq.Substring(0, seq.Length - 1));
 						}
 						else
-							if ((keys & System.Windows.Forms.Keys.OemPipe) == System.Windows.Forms.Keys.OemPipe)
+							if (keys == System.Windows.Forms.Keys.OemPipe)
 							{
-								seq = string.Format("^+{0}", seq.Substring(0, seq.Length - 1));
+								seq = seq == "" ? "^" : string.Format("^+{0}", seq.Substring(0, seq.Length - 1));
 							}
 							else
-								if ((keys & System.Windows.Forms.Keys.Oemtilde) == System.Windows.Forms.Keys.Oemtilde)
+								if (keys == System.Windows.Forms.Keys.Oemtilde)
 								{
-									seq = string.Format("~+{0}", seq.Substring(0, seq.Length - 1));
+									seq = seq == "" ? "~" : string.Format("~+{0}", seq.Substring(0, seq.Length - 1));
 								}
 					else
-					if ((keys & System.Windows.Forms.Keys.D9) == System.Windows.Forms.Keys.D9
+					if (keys == System.Windows.Forms.Keys.D9
 						&& (keys & System.Windows.Forms.Keys.F1) != System.Windows.Forms.Keys.F1)
 					{
 						keys &= ~System.Windows.Forms.Keys.D9;
@@ -345,7 +349,7 @@ namespace pelvavio.Windows.Forms
 						}
 					}
 					else
-						if ((keys & System.Windows.Forms.Keys.D8) == System.Windows.Forms.Keys.D8
+						if (keys == System.Windows.Forms.Keys.D8
 							&& (keys & System.Windows.Forms.Keys.F1) != System.Windows.Forms.Keys.F1)
 						{
 							keys &= ~System.Windows.Forms.Keys.D8;
@@ -359,7 +363,7 @@ namespace pelvavio.Windows.Forms
 							}
 						}
 						else
-							if ((keys & System.Windows.Forms.Keys.D7) == System.Windows.Forms.Keys.D7
+							if (keys == System.Windows.Forms.Keys.D7
 								&& (keys & System.Windows.Forms.Keys.F1) != System.Windows.Forms.Keys.F1)
 							{
 								keys &= ~System.Windows.Forms.Keys.D7;
@@ -373,7 +377,7 @@ namespace pelvavio.Windows.Forms
 								}
 							}
 							else
-								if ((keys & System.Windows.Forms.Keys.D6) == System.Windows.Forms.Keys.D6
+								if (keys == System.Windows.Forms.Keys.D6
 									&& (keys & System.Windows.Forms.Keys.F1) != System.Windows.Forms.Keys.F1)
 								{
 									keys &= ~System.Windows.Forms.Keys.D6;
@@ -387,7 +391,7 @@ namespace pelvavio.Windows.Forms
 									}
 								}
 								else
-									if ((keys & System.Windows.Forms.Keys.D5) == System.Windows.Forms.Keys.D5
+									if (keys == System.Windows.Forms.Keys.D5
 										&& (keys & System.Windows.Forms.Keys.F1) != System.Windows.Forms.Keys.F1)
 									{
 										keys &= ~System.Windows.Forms.Keys.D5;
@@ -401,7 +405,7 @@ namespace pelvavio.Windows.Forms
 										}
 									}
 									else
-										if ((keys & System.Windows.Forms.Keys.D4) == System.Windows.Forms.Keys.D4
+										if (keys == System.Windows.Forms.Keys.D4
 											&& (keys & System.Windows.Forms.Keys.F1) != System.Windows.Forms.Keys.F1)
 										{
 											keys &= ~System.Windows.Forms.Keys.D4;
@@ -415,7 +419,7 @@ namespace pelvavio.Windows.Forms
 											}
 										}
 										else
-											if ((keys & System.Windows.Forms.Keys.D3) == System.Windows.Forms.Keys.D3
+											if (keys == System.Windows.Forms.Keys.D3
 												&& (keys & System.Windows.Forms.Keys.F1) != System.Windows.Forms.Keys.F1)
 											{
 												keys &= ~System.Windows.Forms.Keys.D3;
@@ -429,7 +433,7 @@ namespace pelvavio.Windows.Forms
 												}
 											}
 											else
-												if ((keys & System.Windows.Forms.Keys.D2) == System.Windows.Forms.Keys.D2
+												if (keys == System.Windows.Forms.Keys.D2
 													&& (keys & System.Windows.Forms.Keys.F1) != System.Windows.Forms.Keys.F1)
 												{
 													keys &= ~System.Windows.Forms.Keys.D2;
@@ -443,7 +447,7 @@ namespace pelvavio.Windows.Forms
 													}
 												}
 												else
-													if ((keys & System.Windows.Forms.Keys.D1) == System.Windows.Forms.Keys.D1
+													if (keys == System.Windows.Forms.Keys.D1
 														&& (keys & System.Windows.Forms.Keys.F1) != System.Windows.Forms.Keys.F1)
 													{
 														keys &= ~System.Windows.Forms.Keys.D1;
@@ -457,7 +461,7 @@ namespace pelvavio.Windows.Forms
 														}
 													}
 													else
-														if ((keys & System.Windows.Forms.Keys.D0) == System.Windows.Forms.Keys.D0
+														if (keys == System.Windows.Forms.Keys.D0
 															&& (keys & System.Windows.Forms.Keys.F1) != System.Windows.Forms.Keys.F1)
 														{
 															keys &= ~System.Windows.Forms.Keys.D0;
@@ -645,6 +649,7 @@ namespace pelvavio.Windows.Forms
 				region.Intersect(bounds);
 
 				g.FillRegion(b, region);
+				region.Dispose();
 			}
 		}
 

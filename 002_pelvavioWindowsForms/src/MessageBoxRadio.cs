@@ -288,6 +288,9 @@ namespace pelvavio.Windows.Forms
                         new IntPtr(1), IntPtr.Zero);
                 }
             }
+            // Only a font made from the dialog's handle is this method's to dispose.
+            if (chfont != IntPtr.Zero)
+                font.Dispose();
         }
     }
 

@@ -213,17 +213,19 @@ namespace pelvavio.Windows.Forms
         }
 
         /// <summary>
-        /// Called with no owner, the dialog centres on the screen instead of on a parent.
+        /// Called with no owner, the dialog centres on the screen instead of on a parent, unless a
+        /// Location was set.
         /// </summary>
         public new DialogResult ShowDialog()
         {
-            StartPosition = FormStartPosition.CenterScreen;
+            if(StartPosition != FormStartPosition.Manual)
+                StartPosition = FormStartPosition.CenterScreen;
             return base.ShowDialog();
         }
 
         public new DialogResult ShowDialog(IWin32Window owner)
         {
-            if(owner == null)
+            if(owner == null && StartPosition != FormStartPosition.Manual)
             {
                 StartPosition = FormStartPosition.CenterScreen;
             }
@@ -311,6 +313,8 @@ namespace pelvavio.Windows.Forms
                     _btn2.DialogResult = DialogResult.Retry;
                     _btn3.Text = _textIgnore;
                     _btn3.DialogResult = DialogResult.Ignore;
+                    // The form grows to hold the third button, with the same 14 pixel margin.
+                    ClientSize = new Size(Math.Max(ClientSize.Width, _btn3.Right + 14), ClientSize.Height);
                     break;
                 }
                 case MessageBoxButtons.YesNoCancel:
@@ -321,6 +325,7 @@ namespace pelvavio.Windows.Forms
                     _btn2.DialogResult = DialogResult.No;
                     _btn3.Text = _textCancel;
                     _btn3.DialogResult = DialogResult.Cancel;
+                    ClientSize = new Size(Math.Max(ClientSize.Width, _btn3.Right + 14), ClientSize.Height);
                     break;
                 }
                 case MessageBoxButtons.RetryCancel:
@@ -333,9 +338,9 @@ namespace pelvavio.Windows.Forms
                     _btn1.Location = new Point((this.Width - _btn1.Width - _btn2.Width - 10) / 2, 20 + _offsetY);
                     _btn2.Text = _textCancel;
                     _btn2.DialogResult = DialogResult.Cancel;
-                    // The second button uses a 20 gap rather than 10 in the centring term, so with
-                    // Width 300 it lands at 70+75+10 = 155.
-                    _btn2.Location = new Point((this.Width - _btn1.Width - _btn2.Width - 20) / 2 + _btn1.Width + 10, 20 + _offsetY);
+                    // The second button follows 10 pixels after the first, so with Width 300 it
+                    // lands at 75+70+10 = 155.
+                    _btn2.Location = new Point((this.Width - _btn1.Width - _btn2.Width - 10) / 2 + _btn1.Width + 10, 20 + _offsetY);
                     _btn3.Hide();
                     break;
                 }
@@ -346,7 +351,7 @@ namespace pelvavio.Windows.Forms
                     _btn1.Location = new Point((this.Width - _btn1.Width - _btn2.Width - 10) / 2, 20 + _offsetY);
                     _btn2.Text = _textNo;
                     _btn2.DialogResult = DialogResult.No;
-                    _btn2.Location = new Point((this.Width - _btn1.Width - _btn2.Width - 20) / 2 + _btn1.Width + 10, 20 + _offsetY);
+                    _btn2.Location = new Point((this.Width - _btn1.Width - _btn2.Width - 10) / 2 + _btn1.Width + 10, 20 + _offsetY);
                     _btn3.Hide();
                     break;
                 }
@@ -357,7 +362,7 @@ namespace pelvavio.Windows.Forms
                     _btn1.Location = new Point((this.Width - _btn1.Width - _btn2.Width - 10) / 2, 20 + _offsetY);
                     _btn2.Text = _textCancel;
                     _btn2.DialogResult = DialogResult.Cancel;
-                    _btn2.Location = new Point((this.Width - _btn1.Width - _btn2.Width - 20) / 2 + _btn1.Width + 10, 20 + _offsetY);
+                    _btn2.Location = new Point((this.Width - _btn1.Width - _btn2.Width - 10) / 2 + _btn1.Width + 10, 20 + _offsetY);
                     _btn3.Hide();
                     break;
                 }

@@ -48,7 +48,8 @@ namespace pelvavio.Windows.Forms {
                 if (value) {
                     // Working mode bounces the value between 0 and 100 in steps of 2 every 75 ms.
                     // The range and step setters are then ignored, so these values hold until the
-                    // mode is switched off.
+                    // mode is switched off. A timer from an earlier switch is disposed first.
+                    if (_refreshIndicatorTimer != null) _refreshIndicatorTimer.Dispose();
                     _refreshIndicatorTimer = new Timer();
                     _refreshIndicatorTimer.Interval = 75;
                     _refreshIndicatorTimer.Start();

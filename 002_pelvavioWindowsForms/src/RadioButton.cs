@@ -153,7 +153,7 @@ namespace pelvavio.Windows.Forms
                         // The box is 2 pixels taller than the text and is vertically centered,
                         // clamped at 0; e.g. height 16 with 13-pixel text gives y = 0.5 and height
                         // 15.
-                        g.DrawRectangle(dotPen, _textX, Math.Max(0, (Height - (stringSize.Height + 2)) / 2.0f - 1), (int)(Math.Ceiling(stringSize.Width) + 1), stringSize.Height + 2);
+                        g.DrawRectangle(dotPen, _textX, Math.Max(0, (Height - (stringSize.Height + 2)) / 2.0f), (int)(Math.Ceiling(stringSize.Width) + 1), stringSize.Height + 2);
                 }
             }
         }

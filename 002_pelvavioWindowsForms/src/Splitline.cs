@@ -84,6 +84,10 @@ namespace pelvavio.Windows.Forms {
                     _linePen0.Dispose();
                     _linePen0 = null;
                 }
+                if (_linePen1 != null) {
+                    _linePen1.Dispose();
+                    _linePen1 = null;
+                }
                 if (_nxStyle) {
                     _linePen0 = new Pen(Color.FromArgb(170,170,170), 1);
                     _linePen1 = new Pen(Color.FromArgb(205,205,205), 1);

@@ -34,8 +34,9 @@ namespace pelvavio.Windows.Forms
         /// </summary>
         public static void OnWmNccalcsize(ref Message msg, Padding margins)
         {
-            NCCALCSIZE_PARAMS nc = (NCCALCSIZE_PARAMS)Marshal.PtrToStructure(msg.LParam, typeof(NCCALCSIZE_PARAMS));
-            RECT window = nc.rgrc0;
+            // rgrc0 opens NCCALCSIZE_PARAMS, and with wParam FALSE lParam points to that one RECT
+            // alone, so only the RECT is read and written back.
+            RECT window = (RECT)Marshal.PtrToStructure(msg.LParam, typeof(RECT));
             Control c = Control.FromHandle(msg.HWnd);
             // Window not owned by a Windows Forms control: the structure is left untouched and
             // Result is not set.
@@ -49,10 +50,9 @@ namespace pelvavio.Windows.Forms
                 window.right -= margins.Right;
             if (c.Padding.Bottom == 0)
                 window.bottom -= margins.Bottom;
-            nc.rgrc0 = window;
             // The changed rectangle must be written back to the unmanaged buffer or the system
             // never sees it.
-            Marshal.StructureToPtr(nc, msg.LParam, false);
+            Marshal.StructureToPtr(window, msg.LParam, false);
             msg.Result = IntPtr.Zero;
         }
 

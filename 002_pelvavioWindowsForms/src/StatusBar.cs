@@ -47,7 +47,7 @@ namespace pelvavio.Windows.Forms
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			using (SolidBrush brush = new SolidBrush(ColorCollection.BackGround))
+			using (SolidBrush brush = new SolidBrush(BackColor))
 				e.Graphics.FillRectangle(brush, this.ClientRectangle);
 			// The grip is drawn before the panels, so a panel reaching the right edge covers it.
 			if (SizingGrip)
@@ -89,7 +89,7 @@ namespace pelvavio.Windows.Forms
 		{
 			Graphics g = sbdievent.Graphics;	
 			g.TextRenderingHint = StaticControl.TextRenderingHint;
-			using (SolidBrush brush = new SolidBrush(ColorCollection.BackGround))
+			using (SolidBrush brush = new SolidBrush(sbdievent.BackColor))
 				g.FillRectangle(brush, sbdievent.Bounds);
 
 			using (SolidBrush brush = new SolidBrush(sbdievent.ForeColor))
@@ -98,7 +98,8 @@ namespace pelvavio.Windows.Forms
 				//icon
 				if (sbdievent.Panel.Icon != null)
 				{
-					g.DrawImage(sbdievent.Panel.Icon.ToBitmap(), sbdievent.Bounds.Right - sbdievent.Panel.Icon.Width - 2, sbdievent.Bounds.Top + (sbdievent.Bounds.Height - sbdievent.Panel.Icon.Height)/2);
+					using (Bitmap icon = sbdievent.Panel.Icon.ToBitmap())
+						g.DrawImage(icon, sbdievent.Bounds.Right - sbdievent.Panel.Icon.Width - 2, sbdievent.Bounds.Top + (sbdievent.Bounds.Height - sbdievent.Panel.Icon.Height)/2);
 					// Text width loses the icon width plus 4 px, so the text stays clear of the
 					// right-aligned icon.
 					textBounds.Width  = textBounds.Width - sbdievent.Panel.Icon.Width - 4;

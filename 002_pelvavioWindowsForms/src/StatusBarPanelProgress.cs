@@ -59,7 +59,8 @@ namespace pelvavio.Windows.Forms
             if (Text != "")
             {
                 g.TextRenderingHint = StaticControl.TextRenderingHint;
-                g.DrawString(Text, sbdievent.Font, new SolidBrush(sbdievent.ForeColor), sbdievent.Bounds, format);
+                using (SolidBrush textBrush = new SolidBrush(sbdievent.ForeColor))
+                    g.DrawString(Text, sbdievent.Font, textBrush, sbdievent.Bounds, format);
             }
             // The frame is drawn one pixel outside the bounds on every side, and its emboss style
             // follows the panel's border style.

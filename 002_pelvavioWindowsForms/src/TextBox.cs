@@ -200,9 +200,9 @@ namespace pelvavio.Windows.Forms
 			if(IsDisposed)
 				return;
 			// keys which are specified as shortcuts and maintain any ctrl / alt or esc/enter functionality need to be treated as an exception
-			int currentPos = CaretPosition;
-			// Char 127 removes the selection, then restores the caret position read before Text
-			// was replaced.
+			int currentPos = SelectionStart;
+			// Char 127 removes the selection, then puts the caret where the selection started,
+			// read before Text was replaced.
 			if(ch == (char)127) 
 				if(SelectionLength!=0)
 				{

@@ -52,7 +52,7 @@ namespace pelvavio.Windows.Forms
 			toolTip.CreateHandle(cp);
 			// Made topmost without moving or resizing it; zero position and size are ignored
 			// because of the flags.
-			Win32.User32.SetWindowPos(toolTip.Handle, HWND_TOPMOST, 0,0,0,0, 0x0001|0x0010); // SWP_NOSIZE|SWP_NOACTIVATE
+			Win32.User32.SetWindowPos(toolTip.Handle, HWND_TOPMOST, 0,0,0,0, 0x0001|0x0002|0x0010); // SWP_NOSIZE|SWP_NOMOVE|SWP_NOACTIVATE
 
 			Win32.TOOLINFO ti = new Win32.TOOLINFO();
 			ti.cbSize = Marshal.SizeOf(ti);
@@ -68,7 +68,7 @@ namespace pelvavio.Windows.Forms
 			// The tool covers the whole client area of the owner window.
 			Win32.User32.GetClientRect(tooltip.WindowHandle, ref ti.rect);
 
-			// The unmanaged copy of the tool info is never freed in this method.
+			// The tooltip control copies the tool info, so the unmanaged copy is freed at the end.
 			IntPtr lParam = Marshal.AllocHGlobal(Marshal.SizeOf(ti));
 			Marshal.StructureToPtr(ti, lParam, false);
 
@@ -76,6 +76,8 @@ namespace pelvavio.Windows.Forms
 			Win32.User32.SendMessage(toolTip.Handle, 0x400+19, new IntPtr(win32_bkColor) ,lParam); // TTM_SETTIPBKCOLOR
 			Win32.User32.SendMessage(toolTip.Handle, 0x400+20, new IntPtr(win32_color) ,lParam); // TTM_SETTIPTEXTCOLOR
 			Win32.User32.SendMessage(toolTip.Handle, 0x400+3, new IntPtr(3) ,new IntPtr(200)); // TTM_SETDELAYTIME
+			Marshal.DestroyStructure(lParam, typeof(Win32.TOOLINFO));
+			Marshal.FreeHGlobal(lParam);
 		}
 	}
 }

@@ -80,6 +80,13 @@ namespace pelvavio.Windows.Forms
 			}
 		}
 
+		protected override void Dispose(bool disposing) {
+			// The timer stops with the control, so it keeps neither ticking nor the control alive.
+			if(disposing)
+				_refreshTimer.Dispose();
+			base.Dispose(disposing);
+		}
+
 		protected override Size DefaultMinimumSize {
 			get { return new Size(24, 24); }
 		}

@@ -63,9 +63,8 @@ namespace pelvavio.Base
 			}
 			set
 			{
-				// Hashtable.Add throws on a duplicate key, so the setter cannot replace an
-				// existing value.
-				_internalDir.Add(key, value);
+				// An existing key gets the new value and moves to the top.
+				_internalDir[key] = value;
 				MoveToTop(key);
 				_changed = true;
 			}

@@ -68,12 +68,10 @@ namespace pelvavio.Base
                 _changed = true;
                 return toReturn;
             }
-            // Setting an existing key throws from Dictionary.Add rather than replacing the value.
+            // Setting an existing key replaces its value and moves the key to the top.
             set
             {
-                // The dictionary is updated first so that a duplicate key throws before the list
-                // is touched, keeping the two in step.
-                _internalDir.Add(key, value);
+                _internalDir[key] = value;
                 MoveToTop(key);
                 _changed = true;
             }
@@ -239,26 +237,25 @@ namespace pelvavio.Base
         }
 
         /// <summary>
-        /// arrayIndex picks both the first source item and the destination slot. With arrayIndex 1
-        /// and Count 3, items 1 and 2 go to array[1] and array[2]. On an empty list every
-        /// arrayIndex throws.
+        /// Copies every pair, most recent first, to array[arrayIndex] onwards. With arrayIndex 1
+        /// and Count 3, the pairs go to array[1], array[2] and array[3].
         /// </summary>
         public void CopyTo(KeyValuePair<TKey, TValue>[] array, int arrayIndex)
         {
-            if (arrayIndex >= Count)
+            if (arrayIndex < 0)
                 throw new ArgumentException("Wrong index");
             if (array == null)
                 throw new ArgumentNullException("Array is null");
 
-            if (array.Length < Count)
+            if (array.Length - arrayIndex < Count)
                 throw new ArgumentException("Array is too short");
 
 
-            for (int i = arrayIndex; i < Count; i++)
+            for (int i = 0; i < Count; i++)
             {
                 TKey key = _internalList[i];
                 TValue value = _internalDir[key];
-                array.SetValue(new KeyValuePair<TKey, TValue>(key, value), i);
+                array.SetValue(new KeyValuePair<TKey, TValue>(key, value), arrayIndex + i);
             }
 
         }
@@ -287,7 +284,7 @@ namespace pelvavio.Base
         /// </summary>
         public bool Remove(KeyValuePair<TKey, TValue> item)
         {
-            return (Remove(item.Key) != null);
+            return ((IDictionary<TKey, TValue>)this).Remove(item.Key);
         }
 
         #endregion

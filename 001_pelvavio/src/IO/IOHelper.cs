@@ -152,6 +152,8 @@ namespace pelvavio.IO
             lpFileOp.fAnyOperationsAborted = 0;
             lpFileOp.hNameMappings = IntPtr.Zero;
             int iRetVal = SHFileOperation(ref lpFileOp);
+            Marshal.FreeHGlobal(lpFileOp.pFrom);
+            Marshal.FreeHGlobal(lpFileOp.pTo);
             // Tells the shell that items changed so open Explorer windows refresh. This runs
             // whether or not the operation succeeded.
             SHChangeNotify((uint)ShellChangeNotificationEvents.SHCNE_ALLEVENTS, (uint)ShellChangeNotificationFlags.SHCNF_DWORD, IntPtr.Zero, IntPtr.Zero);
@@ -178,9 +180,9 @@ namespace pelvavio.IO
         public static string FileNameWithoutExt(string path)
         {
             string pathtrunc = path;
-            // The extension is cut before the directory part is removed, so a dot in a folder name
-            // truncates too. Example: "C:\a.b\c" gives "a".
-            if (pathtrunc.LastIndexOf(".") > -1)
+            // Only a dot after the last backslash starts an extension. Example: "C:\a.b\c" gives
+            // "c".
+            if (pathtrunc.LastIndexOf(".") > pathtrunc.LastIndexOf(@"\"))
                 pathtrunc = pathtrunc.Substring(0, pathtrunc.LastIndexOf("."));
             if (pathtrunc.LastIndexOf(@"\") > -1)
                 return pathtrunc.Substring(pathtrunc.LastIndexOf(@"\") + 1);
@@ -229,9 +231,8 @@ namespace pelvavio.IO
         {
             if (extension.StartsWith("*"))
                 extension = extension.TrimStart(new char[] { '*' });
-            // This tests for a dot anywhere, so a dot in a folder name with none in the file name
-            // cuts the path there.
-            if (path.IndexOf(".") >= 0)
+            // Only a dot in the file name counts, so a dot in a folder name cuts nothing.
+            if (FileName(path).IndexOf(".") >= 0)
             {
                 return path.Substring(0, path.LastIndexOf(".")) + extension;
             }
@@ -243,7 +244,7 @@ namespace pelvavio.IO
 
         public static string GetExtension(string path)
         {
-            if (path.LastIndexOf(".") < 0)
+            if (path.LastIndexOf(".") <= path.LastIndexOf(@"\"))
                 return "";
             else
                 return path.Substring(path.LastIndexOf("."));
@@ -284,6 +285,8 @@ namespace pelvavio.IO
                 (filename.IndexOf(@">") > -1) ||
                 (filename.IndexOf(@":") > -1) ||
                 (filename.IndexOf("|") > -1) ||
+                (filename.IndexOf("?") > -1) ||
+                (filename.IndexOf("\"") > -1) ||
                 (filename.IndexOf("*") > -1))
                 return false;
             // Names of MAXPATH characters or longer are rejected.
@@ -312,6 +315,10 @@ namespace pelvavio.IO
                 validFilename = validFilename.Replace(@":", "_");
             if (validFilename.IndexOf(@"|") > -1)
                 validFilename = validFilename.Replace(@"|", "_");
+            if (validFilename.IndexOf(@"?") > -1)
+                validFilename = validFilename.Replace(@"?", "_");
+            if (validFilename.IndexOf("\"") > -1)
+                validFilename = validFilename.Replace("\"", "_");
             if (validFilename.IndexOf(@"*") > -1)
                 validFilename = validFilename.Replace(@"*", " ");
             if (validFilename.IndexOf(@"_ ") > -1)
@@ -324,11 +331,12 @@ namespace pelvavio.IO
         }
 
         /// <summary>
-        /// The argument is taken as a file path, and its containing folder is the one tested.
+        /// The argument is taken as a file path, and its containing folder is the one tested; a
+        /// bare file name tests the current folder.
         /// </summary>
         public static bool IsReadOnlyDirectory(string path)
         {
-            return IsReadOnlyDirectory(new DirectoryInfo(IOHelper.DirectoryName(path)));
+            return IsReadOnlyDirectory(new DirectoryInfo(Path.Combine(IOHelper.DirectoryName(path), ".")));
         }
         /// <summary>
         /// Checks write access by creating and deleting a uniquely named .tmp file in the folder.

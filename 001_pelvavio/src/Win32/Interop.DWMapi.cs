@@ -116,6 +116,7 @@ namespace pelvavio.Win32
         /// <summary>
         /// Field order must stay left, right, top, bottom to match the native MARGINS.
         /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
         public class MARGINS
         {
             public int cxLeftWidth;
@@ -124,6 +125,7 @@ namespace pelvavio.Win32
             public int cyBottomHeight;
         }
 
+        [StructLayout(LayoutKind.Sequential)]
         public class DWM_BLURBEHIND
         {
             public DWM_BLURBEHIND_FLAG dwFlags;

@@ -15,8 +15,8 @@ namespace pelvavio.Win32
         #region Enumerations
 
         /// <summary>
-        /// Several names share a value: STRETCH_ANDSCANS is 1, STRETCH_ORSCAN is 2, and
-        /// STRETCH_DELETESCANS and MAXSTRETCHBLTMODE are both 4. Enum.ToString on a shared value
+        /// Several names share a value: STRETCH_ANDSCANS is 1, STRETCH_ORSCAN is 2,
+        /// STRETCH_DELETESCANS is 3 and MAXSTRETCHBLTMODE is 4. Enum.ToString on a shared value
         /// may therefore print either name. SetStretchBltMode takes an int, so cast the member when
         /// passing it.
         /// </summary>
@@ -32,7 +32,7 @@ namespace pelvavio.Win32
             /// both an alias and its twin as separate cases.
             /// </summary>
             STRETCH_ANDSCANS = BLACKONWHITE,
-            STRETCH_DELETESCANS = HALFTONE,
+            STRETCH_DELETESCANS = COLORONCOLOR,
             STRETCH_ORSCAN = WHITEONBLACK,
             /// <summary>
             /// Marks the highest valid mode and equals HALFTONE, so it is a bound rather than a
@@ -342,14 +342,14 @@ namespace pelvavio.Win32
         [DllImport("Gdi32", SetLastError = true)]
         public static extern int SetICMMode(IntPtr hdc, GDI.ICMMODE iEnableICM);
 
-        [DllImport("Gdi32", SetLastError = true)]
+        [DllImport("Gdi32", SetLastError = true, CharSet = CharSet.Unicode)]
         public static extern int SetICMProfile(IntPtr hdc, [MarshalAs(UnmanagedType.LPTStr)] string lpFilename);
 
         /// <summary>
         /// lpcbName carries the buffer size in and the needed size out, so keep it in step with the
         /// StringBuilder's capacity.
         /// </summary>
-        [DllImport("Gdi32", SetLastError = true)]
+        [DllImport("Gdi32", SetLastError = true, CharSet = CharSet.Unicode)]
         public static extern int GetICMProfile(IntPtr hdc, ref uint lpcbName, [MarshalAs(UnmanagedType.LPTStr)] StringBuilder lpszFilename);
         #endregion
     }

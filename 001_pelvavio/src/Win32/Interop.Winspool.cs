@@ -23,7 +23,7 @@ namespace pelvavio.Win32
 
         /// <summary>
         /// Two GetForm overloads share the entry point. This one writes into a FORM_INFO_1 passed
-        /// by reference, and the other returns a raw pointer.
+        /// by reference, and the other into a buffer of cbBuf bytes that the caller allocates.
         /// </summary>
         [DllImport("winspool.drv", SetLastError = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
         public static extern int GetForm(IntPtr handle, string formName, uint level, ref FORM_INFO_1 fi1, uint bufferSize, out uint bytesNeeded);
@@ -36,7 +36,7 @@ namespace pelvavio.Win32
         public static extern int GetPrinter(IntPtr hPrinter, uint Level, IntPtr pPrinter, uint cbBuf, out uint pcbNeeded);
 
         [DllImport("Winspool.Drv")]
-        public static extern bool GetForm(IntPtr hPrinter, string pFormName, uint Level, out IntPtr pForm, int cbBuf, out uint pcbNeeded);
+        public static extern bool GetForm(IntPtr hPrinter, string pFormName, uint Level, IntPtr pForm, int cbBuf, out uint pcbNeeded);
 
         #endregion
     }

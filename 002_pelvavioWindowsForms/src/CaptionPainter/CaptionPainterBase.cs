@@ -18,6 +18,7 @@ namespace pelvavio.Windows.Forms.CaptionPainter
 		static protected Color _bottomColorInactive = Color.FromArgb(230, 233, 234);
 
 		Icon _stretchedIcon;
+		Icon _stretchedIconSource;
 		/// <summary>
 		/// -1 matches no real size, so the first paint always builds the icon.
 		/// </summary>
@@ -178,9 +179,9 @@ namespace pelvavio.Windows.Forms.CaptionPainter
 			}
 
 			// The title ends at the leftmost visible caption button, or 4 px short of the edge
-			// when none is shown.
-			int titleRight = frm.MinimizeBox ? excludeMinimizeButton.Left :
-				frm.MaximizeBox ? excludeMaximizeButton.Left :
+			// when none is shown; without the control box no caption button is shown.
+			int titleRight = frm.ControlBox && frm.MinimizeBox ? excludeMinimizeButton.Left :
+				frm.ControlBox && frm.MaximizeBox ? excludeMaximizeButton.Left :
 				frm.ControlBox ? excludeCloseButton.Left :
 				_width - 4;
 
@@ -253,15 +254,16 @@ namespace pelvavio.Windows.Forms.CaptionPainter
 			Size stretchedIconSize = new Size(iconSize, iconSize);
 			try
 			{
-				// The stretched icon is cached by size alone. It is rebuilt only when the slot
-				// calls for another size.
-				if (iconSize != _stretchedIconSize)
+				// The stretched icon is cached by size and source. It is rebuilt when the slot
+				// calls for another size or the form has another icon.
+				if (iconSize != _stretchedIconSize || frm.Icon != _stretchedIconSource)
 				{
 					if (_stretchedIcon != null)
 						_stretchedIcon.Dispose();
 
 					_stretchedIcon = new Icon(frm.Icon, stretchedIconSize);
 					_stretchedIconSize = iconSize;
+					_stretchedIconSource = frm.Icon;
 				}
 
 				// A 28 px slot gets a 24 px icon, centred with 2 px to spare on each side.

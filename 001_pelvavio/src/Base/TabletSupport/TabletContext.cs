@@ -384,9 +384,9 @@ namespace pelvavio.Base.TabletSupport
 		{
 			if (s_tabletSupported == -1)
 			{
-				// Both buffers are 50 bytes; the orientation query fills three AXIS structs of 16
-				// bytes each, 48 bytes in total.
-				IntPtr proto = Marshal.AllocHGlobal(50);
+				// The name buffer is sized by the driver below; the orientation query fills three
+				// AXIS structs of 16 bytes each, 48 bytes of the 50.
+				IntPtr proto = IntPtr.Zero;
 				IntPtr info = Marshal.AllocHGlobal(50);
 
 				uint oldMode;
@@ -398,11 +398,13 @@ namespace pelvavio.Base.TabletSupport
 				{
                     // Set up basic interface, bail if not present
                     uint bytesReturned;
+                    // A null buffer asks the driver for the size of the device name.
+                    proto = Marshal.AllocHGlobal((int)NativeCalls.WTInfo(WTI_DEVICES, DVC_NAME, IntPtr.Zero) + 1);
                     bytesReturned = NativeCalls.WTInfo(
                         WTI_DEVICES, DVC_NAME, proto);
 
-                    // Zero bytes returned means no device name, and the flag stays at -1, so the
-                    // next call probes again.
+                    // Zero bytes returned means no device name, so no tablet: the flag stays at -1,
+                    // and the next call probes again.
                     if (bytesReturned != 0)
                     {
                         s_tabletSupported = 1;
@@ -413,13 +415,11 @@ namespace pelvavio.Base.TabletSupport
                             AXIS[] AxisX = new AXIS[3];
                             AxisX[0] = (AXIS)Marshal.PtrToStructure(info,
                                 typeof(AXIS));
-                            // info.ToInt32() truncates the pointer on a 64-bit process; this path
-                            // assumes 32-bit addressing.
                             AxisX[1] = (AXIS)Marshal.PtrToStructure(
-                                new IntPtr(info.ToInt32() + Marshal.SizeOf(typeof(AXIS))),
+                                new IntPtr(info.ToInt64() + Marshal.SizeOf(typeof(AXIS))),
                                 typeof(AXIS));
                             AxisX[2] = (AXIS)Marshal.PtrToStructure(
-                                new IntPtr(info.ToInt32() + (Marshal.SizeOf(typeof(AXIS)) * 2)),
+                                new IntPtr(info.ToInt64() + (Marshal.SizeOf(typeof(AXIS)) * 2)),
                             typeof(AXIS));
 
                             // How well does the tablet measure?
@@ -448,8 +448,8 @@ namespace pelvavio.Base.TabletSupport
 
 				Console.WriteLine("TabletContext::hasTabletSupport: {0}", s_tabletSupported);
 			}
-			// Still -1 after a zero-byte reply, which also counts as supported here.
-			return s_tabletSupported != 0;
+			// Still -1 after a zero-byte reply, which counts as unsupported.
+			return s_tabletSupported == 1;
 		}
 
 		public TabletContext()
