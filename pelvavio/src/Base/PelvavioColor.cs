@@ -104,8 +104,8 @@ namespace pelvavio.Base
         public void FromColor(System.Drawing.Color color)
         {
             h = (double)color.GetHue() / 360;
-            s = (double)color.GetSaturation();
-            b = (double)color.GetBrightness();
+            s = color.GetSaturation();
+            b = color.GetBrightness();
         }
     }
     public struct PelvavioRGB

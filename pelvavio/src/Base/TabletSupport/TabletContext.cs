@@ -386,7 +386,7 @@ namespace pelvavio.Base.TabletSupport
 			{
 				// The name buffer is sized by the driver below; the orientation query fills three
 				// AXIS structs of 16 bytes each, 48 bytes of the 50.
-				IntPtr proto = IntPtr.Zero;
+				IntPtr deviceName = IntPtr.Zero;
 				IntPtr info = Marshal.AllocHGlobal(50);
 
 				uint oldMode;
@@ -399,9 +399,9 @@ namespace pelvavio.Base.TabletSupport
                     // Set up basic interface, bail if not present
                     uint bytesReturned;
                     // A null buffer asks the driver for the size of the device name.
-                    proto = Marshal.AllocHGlobal((int)NativeCalls.WTInfo(WTI_DEVICES, DVC_NAME, IntPtr.Zero) + 1);
+                    deviceName = Marshal.AllocHGlobal((int)NativeCalls.WTInfo(WTI_DEVICES, DVC_NAME, IntPtr.Zero) + 1);
                     bytesReturned = NativeCalls.WTInfo(
-                        WTI_DEVICES, DVC_NAME, proto);
+                        WTI_DEVICES, DVC_NAME, deviceName);
 
                     // Zero bytes returned means no device name, so no tablet: the flag stays at -1,
                     // and the next call probes again.
@@ -412,20 +412,20 @@ namespace pelvavio.Base.TabletSupport
                         bytesReturned = NativeCalls.WTInfo(WTI_DEVICES, DVC_ORIENTATION, info);
                         if (bytesReturned > 0)
                         {
-                            AXIS[] AxisX = new AXIS[3];
-                            AxisX[0] = (AXIS)Marshal.PtrToStructure(info,
+                            AXIS[] axes = new AXIS[3];
+                            axes[0] = (AXIS)Marshal.PtrToStructure(info,
                                 typeof(AXIS));
-                            AxisX[1] = (AXIS)Marshal.PtrToStructure(
+                            axes[1] = (AXIS)Marshal.PtrToStructure(
                                 new IntPtr(info.ToInt64() + Marshal.SizeOf(typeof(AXIS))),
                                 typeof(AXIS));
-                            AxisX[2] = (AXIS)Marshal.PtrToStructure(
+                            axes[2] = (AXIS)Marshal.PtrToStructure(
                                 new IntPtr(info.ToInt64() + (Marshal.SizeOf(typeof(AXIS)) * 2)),
                             typeof(AXIS));
 
                             // How well does the tablet measure?
-                            if (AxisX[0].axResolution != 0)
+                            if (axes[0].axResolution != 0)
                             {
-                                float dpiX = AxisX[1].axResolution;
+                                float dpiX = axes[1].axResolution;
                             }
                         }
                     }
@@ -442,7 +442,7 @@ namespace pelvavio.Base.TabletSupport
                     // probe threw.
                     Win32.Kernel32.SetErrorMode(oldMode);
 
-                    Marshal.FreeHGlobal(proto);
+                    Marshal.FreeHGlobal(deviceName);
                     Marshal.FreeHGlobal(info);
                 }
 
@@ -468,7 +468,7 @@ namespace pelvavio.Base.TabletSupport
 			{
 				// WTOverlap raises the context to the top only when enabling; disabling merely
 				// turns the context off.
-				uint flg = (uint)((flag == true) ? 1 : 0);
+				uint flg = flag ? 1u : 0u;
 				if (flg != 0)
 				{
 					NativeCalls.WTOverlap(_handle, flg);
@@ -476,7 +476,7 @@ namespace pelvavio.Base.TabletSupport
 				uint result;
 				result = NativeCalls.WTEnable(_handle, flg);
 				Console.WriteLine("TabletContext::setActive({0}) = {1}", flag, result);
-				if (flag == false)
+				if (!flag)
 				{
 					// A disabled context sends no further proximity messages, so the flag is
 					// cleared here to keep Utilized from staying true.
@@ -542,7 +542,7 @@ namespace pelvavio.Base.TabletSupport
 							m.LParam.ToInt32() >> 16);
 						// The low word of lParam is non-zero when the pen enters proximity and
 						// zero when it leaves.
-						_proximity = ((m.LParam.ToInt32() & 0xffff) != 0) ? true : false;
+						_proximity = (m.LParam.ToInt32() & 0xffff) != 0;
 						break;
 
 					case WT_PACKET:
@@ -626,7 +626,7 @@ namespace pelvavio.Base.TabletSupport
 							}
 							// A null list follows each non-empty batch as an end-of-batch marker,
 							// so handlers must accept null.
-							if (pckts == true)
+							if (pckts)
 								packet(null);
 						}
 					}
