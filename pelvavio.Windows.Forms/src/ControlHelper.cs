@@ -14,20 +14,20 @@ namespace pelvavio.Windows.Forms
         /// <param name="s">the emboss style</param>
         public static void DrawFrame(Graphics g, Rectangle r, pelvavio.Base.EmbossStyles s)
         {
-            Pen PTLT;
-            Pen PBRB2;
+            Pen topLeftPen;
+            Pen bottomRightPen;
 
             // Styles other than DownDark and UpLight draw nothing and return before any pen is
             // created.
             if (s == Base.EmbossStyles.DownDark)
             {
-                PTLT = new Pen(ColorCollection.EmbossDownDark);
-                PBRB2 = new Pen(ColorCollection.EmbossDownLight);
+                topLeftPen = new Pen(ColorCollection.EmbossDownDark);
+                bottomRightPen = new Pen(ColorCollection.EmbossDownLight);
             }
             else if (s == Base.EmbossStyles.UpLight)
             {
-                PTLT = new Pen(ColorCollection.EmbossUpLight);
-                PBRB2 = new Pen(ColorCollection.EmbossUpDark);
+                topLeftPen = new Pen(ColorCollection.EmbossUpLight);
+                bottomRightPen = new Pen(ColorCollection.EmbossUpDark);
             }
             else
                 return;
@@ -35,15 +35,15 @@ namespace pelvavio.Windows.Forms
             // r.Right and r.Bottom are one past the rectangle, so a frame for Rectangle(0, 0, 10,
             // 10) draws at x = 10 and y = 10; pass a rectangle shrunk by 1 to stay inside a 10 by
             // 10 area.
-            g.DrawLine(PTLT, r.Left, r.Top, r.Right, r.Top);
-            g.DrawLine(PTLT, r.Left, r.Top, r.Left, r.Bottom);
-            g.DrawLine(PBRB2, r.Left, r.Bottom, r.Right, r.Bottom);
-            g.DrawLine(PBRB2, r.Right, r.Top, r.Right, r.Bottom);
+            g.DrawLine(topLeftPen, r.Left, r.Top, r.Right, r.Top);
+            g.DrawLine(topLeftPen, r.Left, r.Top, r.Left, r.Bottom);
+            g.DrawLine(bottomRightPen, r.Left, r.Bottom, r.Right, r.Bottom);
+            g.DrawLine(bottomRightPen, r.Right, r.Top, r.Right, r.Bottom);
 
             // These pens are created per call, unlike the shared pens in FramePanel, so they are
             // disposed here.
-            PTLT.Dispose();
-            PBRB2.Dispose();
+            topLeftPen.Dispose();
+            bottomRightPen.Dispose();
         }
 
         /// <summary>

@@ -14,13 +14,13 @@ namespace pelvavio.Windows.Forms
         /// Shared by every instance and never disposed, so they must not be wrapped in using or
         /// disposed in OnPaint.
         /// </summary>
-        private static Pen PensLight = new Pen(ColorCollection.EmbossDownLight, 1);
-        private static Pen PensDark = new Pen(ColorCollection.EmbossDownDark, 1);
+        private static Pen _lightPen = new Pen(ColorCollection.EmbossDownLight, 1);
+        private static Pen _darkPen = new Pen(ColorCollection.EmbossDownDark, 1);
 
         /// <summary>
         /// Internal scrollable control
         /// </summary>
-        private ScrollableControl sc;
+        private ScrollableControl _scrollableControl;
         /// <summary>
         /// The frame style around the control
         /// </summary>
@@ -38,11 +38,11 @@ namespace pelvavio.Windows.Forms
             this.SetStyle(ControlStyles.Selectable, true);
             // Child controls live in this inner control so they scroll inside the frame while the
             // border stays fixed.
-            sc = new ScrollableControl();
-            sc.Dock = DockStyle.Fill;
+            _scrollableControl = new ScrollableControl();
+            _scrollableControl.Dock = DockStyle.Fill;
             // Uses base.Controls because the Controls property below is redirected to the inner
             // control.
-            base.Controls.Add(sc);
+            base.Controls.Add(_scrollableControl);
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace pelvavio.Windows.Forms
         {
             // Redirected so that controls added by callers go into the scrolling area, not beside
             // it.
-            get { return sc.Controls; }
+            get { return _scrollableControl.Controls; }
         }
 
         /// <summary>
@@ -70,40 +70,40 @@ namespace pelvavio.Windows.Forms
         /// </summary>
         public Point AutoScrollPosition
         {
-            get { return sc.AutoScrollPosition; }
-            set { sc.AutoScrollPosition = value; }
+            get { return _scrollableControl.AutoScrollPosition; }
+            set { _scrollableControl.AutoScrollPosition = value; }
         }
         /// <summary>
         /// Gets or sets the auto scroll offset
         /// </summary>
         public Point AutoScrollOffset
         {
-            get { return sc.AutoScrollOffset; }
-            set { sc.AutoScrollOffset = value; }
+            get { return _scrollableControl.AutoScrollOffset; }
+            set { _scrollableControl.AutoScrollOffset = value; }
         }
         /// <summary>
         /// Gets or sets the auto scroll min size
         /// </summary>
         public Size AutoScrollMinSize
         {
-            get { return sc.AutoScrollMinSize; }
-            set { sc.AutoScrollMinSize = value; }
+            get { return _scrollableControl.AutoScrollMinSize; }
+            set { _scrollableControl.AutoScrollMinSize = value; }
         }
         /// <summary>
         /// Gets or sets the auto scroll margin
         /// </summary>
         public Size AutoScrollMargin
         {
-            get { return sc.AutoScrollMargin; }
-            set { sc.AutoScrollMargin = value; }
+            get { return _scrollableControl.AutoScrollMargin; }
+            set { _scrollableControl.AutoScrollMargin = value; }
         }
         /// <summary>
         /// Gets or sets the auto scroll starte
         /// </summary>
         public bool AutoScroll
         {
-            get { return sc.AutoScroll; }
-            set { sc.AutoScroll = value; }
+            get { return _scrollableControl.AutoScroll; }
+            set { _scrollableControl.AutoScroll = value; }
         }
         /// <summary>
         /// Gets or sets the panel padding
@@ -112,16 +112,16 @@ namespace pelvavio.Windows.Forms
         {
             // Padding set by callers applies inside the scrolling area; the 1 pixel frame inset
             // comes from DefaultPadding of the outer panel.
-            get { return sc.Padding; }
-            set { sc.Padding = value; }
+            get { return _scrollableControl.Padding; }
+            set { _scrollableControl.Padding = value; }
         }
         /// <summary>
         /// Gets or sets the panel margin
         /// </summary>
         public new Padding Margin
         {
-            get { return sc.Margin; }
-            set { sc.Margin = value; }
+            get { return _scrollableControl.Margin; }
+            set { _scrollableControl.Margin = value; }
         }
 
         /// <summary>
@@ -154,30 +154,30 @@ namespace pelvavio.Windows.Forms
             // A transparent back colour skips the fill so the parent shows through.
             if (BackColor != Color.Transparent)
             {
-                using (SolidBrush SB = new SolidBrush(BackColor))
+                using (SolidBrush brush = new SolidBrush(BackColor))
                 {
-                    e.Graphics.FillRectangle(SB, new Rectangle(0, 0, Width, Height));
+                    e.Graphics.FillRectangle(brush, new Rectangle(0, 0, Width, Height));
                 }
             }
 
-            Pen P1 = PensLight;
-            Pen P2 = PensDark;
+            Pen topLeftPen = _lightPen;
+            Pen bottomRightPen = _darkPen;
 
             // Only DownDark swaps the pens; every other style draws light on top and left, dark on
             // bottom and right.
             if (this._frame == pelvavio.Base.EmbossStyles.DownDark)
             {
-                P1 = PensDark;
-                P2 = PensLight;
+                topLeftPen = _darkPen;
+                bottomRightPen = _lightPen;
             }
 
             //Tl br b
-            e.Graphics.DrawLine(P1, 0, 0, this.Width - 1, 0);
-            e.Graphics.DrawLine(P1, 0, 0, 0, this.Height - 1);
+            e.Graphics.DrawLine(topLeftPen, 0, 0, this.Width - 1, 0);
+            e.Graphics.DrawLine(topLeftPen, 0, 0, 0, this.Height - 1);
             // Width - 1 and Height - 1 are the last visible pixels; a 100 by 50 panel gets its
             // right line at x = 99 and its bottom line at y = 49.
-            e.Graphics.DrawLine(P2, 0, this.Height - 1, this.Width - 1, this.Height - 1);
-            e.Graphics.DrawLine(P2, this.Width - 1, 0, this.Width - 1, this.Height - 1);
+            e.Graphics.DrawLine(bottomRightPen, 0, this.Height - 1, this.Width - 1, this.Height - 1);
+            e.Graphics.DrawLine(bottomRightPen, this.Width - 1, 0, this.Width - 1, this.Height - 1);
         }
     }
 }
