@@ -11,7 +11,7 @@ namespace pelvavio.Windows.Forms
 	public class HScrollBar : BasicScrollBar		// horizontaler scrollbar
 	{
 		private static bool _initStatic = false;
-		private Rectangle ThumbRect;
+		private Rectangle _thumbRect;
 		private static Image _arrow_left_AT;
 	    private static Image _arrow_left_BT;	
         private static Image _arrow_right_AT;
@@ -96,19 +96,19 @@ namespace pelvavio.Windows.Forms
 			// The thumb is built from an 8 pixel left cap, whole middle tiles, a partial tile for
 			// any leftover width and an 8 pixel right cap. For a 45 pixel thumb with 5 pixel
 			// tiles, the 29 pixels between the caps take five whole tiles and a 4 pixel slice.
-			ThumbRect = new Rectangle( new Point( (int)ThumbPosition, 0), new Size( (int)ThumbSize, 16 ) );
-			e.Graphics.DrawImage( _scroller_left, ThumbRect.Left, 0, 8, 16 );
+			_thumbRect = new Rectangle( new Point( (int)ThumbPosition, 0), new Size( (int)ThumbSize, 16 ) );
+			e.Graphics.DrawImage( _scroller_left, _thumbRect.Left, 0, 8, 16 );
 			// die Knöpfe zwischen den Anfängen und Endstücken des ScrollThumb
-			int partSlack = ( ThumbRect.Width - 16) % _scroller_middle.Width; 
-			for(int thumbPos = ThumbRect.Left + 8; thumbPos + _scroller_middle.Width <= ThumbRect.Right -8 ; thumbPos += _scroller_middle.Width)
+			int partSlack = ( _thumbRect.Width - 16) % _scroller_middle.Width; 
+			for(int thumbPos = _thumbRect.Left + 8; thumbPos + _scroller_middle.Width <= _thumbRect.Right -8 ; thumbPos += _scroller_middle.Width)
 			{
 				e.Graphics.DrawImage( _scroller_middle, thumbPos, 0, _scroller_middle.Width, _scroller_middle.Height );
 			}
 			if( partSlack > 0 )		// kleines Endstück
 			{
-				e.Graphics.DrawImage( _scroller_middle, ThumbRect.Right - 8 - partSlack, 0, partSlack, 16 );
+				e.Graphics.DrawImage( _scroller_middle, _thumbRect.Right - 8 - partSlack, 0, partSlack, 16 );
 			}
-			e.Graphics.DrawImage( _scroller_right, ThumbRect.Right -8 , 0, 8, 16 );
+			e.Graphics.DrawImage( _scroller_right, _thumbRect.Right -8 , 0, 8, 16 );
 		}
 
 		/// <summary>

@@ -99,12 +99,12 @@ namespace pelvavio.Windows.Forms
 			if (Focused)
 			{
 				// Draw a dotted border when the control has focus
-				using (Pen focus_pen = new Pen(Color.Gray, 1))
+				using (Pen focusPen = new Pen(Color.Gray, 1))
 				{
-					focus_pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
+					focusPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
 					// Inset by 2 on each side; width minus 5 keeps the 1-pixel pen inside, e.g.
 					// Width 50 draws from x=2 to x=47.
-					g.DrawRectangle(focus_pen, 2, 2, Width - 5, Height - 5);
+					g.DrawRectangle(focusPen, 2, 2, Width - 5, Height - 5);
 				}
 			}
 		}
@@ -131,29 +131,29 @@ namespace pelvavio.Windows.Forms
 			}
 			else
 			{
-				Image Left = _buttonLeft_BT;
-				Image Mid = _buttonMid_BT;
-				Image Right = _buttonRight_BT;
+				Image left = _buttonLeft_BT;
+				Image mid = _buttonMid_BT;
+				Image right = _buttonRight_BT;
 
 				// Pressed look: a non-checkable button while pushed, or a checkable one while
 				// checked; && binds tighter than ||, so hover never flips.
 				if(_btnState == BtnState.Pushed && !_checkable || _checkable && _checkState)
 				{					
-					Left = _buttonLeft_AT;
-					Mid = _buttonMid_AT;
-					Right = _buttonRight_AT;
+					left = _buttonLeft_AT;
+					mid = _buttonMid_AT;
+					right = _buttonRight_AT;
 				}
 
 				// Left
-				g.DrawImage(Left, 0, 0, Left.Width, Left.Height);
+				g.DrawImage(left, 0, 0, left.Width, left.Height);
 	
 				// Mid
-				if (Width > Left.Width + Right.Width)
-					for (int i = Left.Width; i < Width - Right.Width; i+= Mid.Width)
-						g.DrawImage(Mid, i, 0, Mid.Width, Mid.Height);
+				if (Width > left.Width + right.Width)
+					for (int i = left.Width; i < Width - right.Width; i+= mid.Width)
+						g.DrawImage(mid, i, 0, mid.Width, mid.Height);
 							
 				// Right
-				g.DrawImage(Right, Width - Right.Width, 0, Right.Width, Right.Height);
+				g.DrawImage(right, Width - right.Width, 0, right.Width, right.Height);
 			}
 		}
 	}

@@ -51,9 +51,9 @@ namespace pelvavio.Windows.Forms
 				e.Graphics.FillRectangle(brush, this.ClientRectangle);
 			// The grip is drawn before the panels, so a panel reaching the right edge covers it.
 			if (SizingGrip)
-				e.Graphics.DrawImage( ImagesCPP.ImageContainer.Instance[(ImagesCPP.ImageEnum)ImagesCPP.ImageEnum.SizeGripper],this.Width - 16 , this.Height - 16);
+				e.Graphics.DrawImage( ImagesCPP.ImageContainer.Instance[ImagesCPP.ImageEnum.SizeGripper],this.Width - 16 , this.Height - 16);
 
-			Rectangle Rect = new Rectangle(0, 0, 0, this.Height);
+			Rectangle rect = new Rectangle(0, 0, 0, this.Height);
 			int x = 0;
 			foreach (StatusBarPanel pnl in Panels)
 			{
@@ -67,10 +67,10 @@ namespace pelvavio.Windows.Forms
 				// A panel is never painted wider than its MaxWidth, and CurrentWidth records the
 				// painted width.
 				int width = Math.Min(pnl.MaxWidth, pnl.Width);
-				Rect = new Rectangle(x, Rect.Top, width, Rect.Height);
+				rect = new Rectangle(x, rect.Top, width, rect.Height);
 				x += width;
 				pnl.CurrentWidth = width;
-				StatusBarDrawItemEventArgs sbdievent = new StatusBarDrawItemEventArgs(e.Graphics, Font, Rect, Panels.IndexOf(pnl), DrawItemState.None, pnl, (pnl.Enabled ? ForeColor : ControlPaint.Light(ForeColor)), BackColor);
+				StatusBarDrawItemEventArgs sbdievent = new StatusBarDrawItemEventArgs(e.Graphics, Font, rect, Panels.IndexOf(pnl), DrawItemState.None, pnl, (pnl.Enabled ? ForeColor : ControlPaint.Light(ForeColor)), BackColor);
 				if(pnl as StatusBarPanelProgress != null)
 				{
 					((StatusBarPanelProgress)pnl).DrawItem(sbdievent);
@@ -132,7 +132,7 @@ namespace pelvavio.Windows.Forms
 		/// </summary>
 		private StatusBarPanelButton FindStatusBarPanelButton(Point pt)
 		{
-			Rectangle Rect = new Rectangle(0, 0, 0 , this.Height);
+			Rectangle rect = new Rectangle(0, 0, 0 , this.Height);
 			int x = 0;
             
 			foreach(StatusBarPanel pnl in Panels)
@@ -144,15 +144,15 @@ namespace pelvavio.Windows.Forms
 				}
 				int width = Math.Min(pnl.MaxWidth, pnl.Width);
                   
-				Rect = new Rectangle(x, Rect.Top, width, Rect.Height);
+				rect = new Rectangle(x, rect.Top, width, rect.Height);
                   
-				if(Rect.Contains(pt))
+				if(rect.Contains(pt))
 				{
 					StatusBarPanelButton butPanel = pnl as StatusBarPanelButton;
 					if(butPanel != null)
 						return butPanel;
 				}
-				x = Rect.Right;
+				x = rect.Right;
 			}
 			return null;
 
@@ -163,7 +163,7 @@ namespace pelvavio.Windows.Forms
 			base.OnMouseDown (e);
 			StatusBarPanelButton butPanel = FindStatusBarPanelButton (new Point( e.X, e.Y));
 			if(butPanel != null)
-				butPanel.OnMouseDown((StatusBar)this, e);
+				butPanel.OnMouseDown(this, e);
 			else if(e.X > this.Width - SystemInformation.HorizontalScrollBarHeight && e.Y > this.Height - SystemInformation.VerticalScrollBarWidth && SizingGrip)
 			{
 				pelvavio.Win32.User32.ReleaseCapture();
@@ -179,7 +179,7 @@ namespace pelvavio.Windows.Forms
 			base.OnMouseUp (e);
 			StatusBarPanelButton butPanel = FindStatusBarPanelButton (new Point( e.X, e.Y));
 			if(butPanel != null)
-				butPanel.OnMouseUp((StatusBar)this, e);
+				butPanel.OnMouseUp(this, e);
 			else
 			{
 				// Releasing off any button clears the pressed state of every button panel.
@@ -198,7 +198,7 @@ namespace pelvavio.Windows.Forms
 			base.OnMouseEnter (e);
 			StatusBarPanelButton butPanel = FindStatusBarPanelButton (this.PointToClient(Control.MousePosition));
 			if(butPanel != null)
-				butPanel.OnMouseEnter((StatusBar)this, e);
+				butPanel.OnMouseEnter(this, e);
 		}
 
 		protected override void OnMouseMove(MouseEventArgs e)
@@ -213,12 +213,12 @@ namespace pelvavio.Windows.Forms
 				{
 					StatusBarPanelButton butPnl = pnl as StatusBarPanelButton;
 					if(butPnl != null)
-						butPnl.OnMouseLeave((StatusBar)this, new EventArgs());
+						butPnl.OnMouseLeave(this, new EventArgs());
 				} 
 			}
 			else
 			{
-				butPanel.OnMouseEnter((StatusBar)this, new EventArgs());
+				butPanel.OnMouseEnter(this, new EventArgs());
 			}
 
 			if(e.X > this.Width - SystemInformation.HorizontalScrollBarHeight && e.Y > this.Height - SystemInformation.VerticalScrollBarWidth && SizingGrip)

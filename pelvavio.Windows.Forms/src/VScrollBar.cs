@@ -78,18 +78,18 @@ namespace pelvavio.Windows.Forms
 			while(count < Height - 16)
 			{
 				// paint groove
-				e.Graphics.DrawImage(_scroller_bgr, 0, count, (int) 16, _scroller_bgr.Height);
+				e.Graphics.DrawImage(_scroller_bgr, 0, count, 16, _scroller_bgr.Height);
 				count += _scroller_bgr.Height;
 			}
 
 			_thumbRect = new Rectangle(new Point(0, (int) ThumbPosition), new Size(16, (int) ThumbSize));
 			// The thumb is drawn as an 8 px top cap, tiled middle pieces and an 8 px bottom cap.
-			int _thumbRectBottom = _thumbRect.Bottom - 8;
+			int thumbRectBottom = _thumbRect.Bottom - 8;
 			e.Graphics.DrawImage(_scroller_top, 0, _thumbRect.Top, 16, 8);
 			// This is the height left over after whole middle tiles. For example, a 40 px thumb
 			// with 6 px tiles leaves 24 % 6 = 0.
 			int mPartHeight = (_thumbRect.Height - 16) % _scroller_middle.Height;
-			for (int i = _thumbRect.Top + 8; (i + _scroller_middle.Height) <= _thumbRectBottom; i += _scroller_middle.Height)
+			for (int i = _thumbRect.Top + 8; (i + _scroller_middle.Height) <= thumbRectBottom; i += _scroller_middle.Height)
 			{
 				e.Graphics.DrawImage(_scroller_middle, 0, i, _scroller_middle.Width, _scroller_middle.Height);
 			}
@@ -98,7 +98,7 @@ namespace pelvavio.Windows.Forms
 				// The leftover piece is stretched into the gap just above the bottom cap.
 				e.Graphics.DrawImage(_scroller_middle, 0, _thumbRect.Bottom - 8 - mPartHeight, 16, mPartHeight);
 			}
-			e.Graphics.DrawImage(_scroller_bottom, 0, _thumbRectBottom, 16, 8);
+			e.Graphics.DrawImage(_scroller_bottom, 0, thumbRectBottom, 16, 8);
         }
 		
 		protected override void OnSizeChanged(EventArgs e)
