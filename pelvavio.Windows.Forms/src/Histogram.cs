@@ -437,17 +437,17 @@ namespace pelvavio.Windows.Forms
     		}
     
 			// Draw border
-			using (Pen darkPen = new Pen(Color.FromArgb(255, 255, 255), 1f)) 
+			using (Pen lightPen = new Pen(Color.FromArgb(255, 255, 255), 1f)) 
 			{
-				using (Pen lightPen = new Pen(Color.FromArgb(0, 0, 0), 1f)) 
+				using (Pen darkPen = new Pen(Color.FromArgb(0, 0, 0), 1f)) 
 				{
 			      	int endX = this.Width - 1;
 			      	int endY = this.Height - 1;
 			      	
-			      	g.DrawLine(darkPen,  0, endY, endX, endY);
-			      	g.DrawLine(darkPen,  endX, 0, endX, endY);
-			      	g.DrawLine(lightPen, 0, 0, endX, 0);
-			      	g.DrawLine(lightPen, 0, 0, 0, endY);
+			      	g.DrawLine(lightPen,  0, endY, endX, endY);
+			      	g.DrawLine(lightPen,  endX, 0, endX, endY);
+			      	g.DrawLine(darkPen, 0, 0, endX, 0);
+			      	g.DrawLine(darkPen, 0, 0, 0, endY);
 				}
 			}
 		}
@@ -523,7 +523,7 @@ namespace pelvavio.Windows.Forms
 			    		}
 			    	}
 			    	// Value 1.0 draws a full 128-pixel bar up from the bottom.
-			    	int value = (int)Math.Round(_histogramValue.valueArray_0[histoIndex]*128);
+			    	int value = (int)Math.Round(_histogramValue.valueArray_0[histoIndex]*_histogramHeight);
 			        lumGraphics.DrawLine(pen, i, _histogramHeight, i, _histogramHeight - value);
 			    }
 			    pen.Dispose();
@@ -581,9 +581,9 @@ namespace pelvavio.Windows.Forms
 						    	int histoIndex = i * _histogramWidth / _histogramWidth;
 						        // Y coordinate of the bar top; a value of 1.0 gives 0, which is
 						        // the top row.
-						        int redValue = (int)Math.Round(128 - (_histogramValue.valueArray_1[histoIndex]*128));
-						        int greenValue = (int)Math.Round(128 - (_histogramValue.valueArray_2[histoIndex]*128));
-						        int blueValue = (int)Math.Round(128 - (_histogramValue.valueArray_3[histoIndex]*128));
+						        int redValue = (int)Math.Round(_histogramHeight - (_histogramValue.valueArray_1[histoIndex]*_histogramHeight));
+						        int greenValue = (int)Math.Round(_histogramHeight - (_histogramValue.valueArray_2[histoIndex]*_histogramHeight));
+						        int blueValue = (int)Math.Round(_histogramHeight - (_histogramValue.valueArray_3[histoIndex]*_histogramHeight));
 						      
 						        redGraphics.DrawLine(redPen, i, _histogramHeight, i, redValue);
 						        greenGraphics.DrawLine(greenPen, i, _histogramHeight, i, greenValue);
@@ -614,14 +614,14 @@ namespace pelvavio.Windows.Forms
 		private unsafe void createHistogramMixImage()
 		{
 			int height = _histogramHeight;
-		    Bitmap _histogramMixTemp = new Bitmap(_histogramWidth, height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+		    Bitmap histogramMixTemp = new Bitmap(_histogramWidth, height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 		    double[] r = _histogramValue.valueArray_1;
 		    double[] g = _histogramValue.valueArray_2;
 		    double[] b = _histogramValue.valueArray_3;
 		    
 		    if (r != null && g != null && b != null)
 		    {
-			    BitmapData _bitmapDataMix = _histogramMixTemp.LockBits(new Rectangle(0, 0, _histogramWidth, height), ImageLockMode.ReadWrite, _histogramMixTemp.PixelFormat);
+			    BitmapData bitmapDataMix = histogramMixTemp.LockBits(new Rectangle(0, 0, _histogramWidth, height), ImageLockMode.ReadWrite, histogramMixTemp.PixelFormat);
 			    for (int i = 0; i < _histogramWidth; i++)
 			    {
 			        int histoIndex = i * _histogramWidth / _histogramWidth;
@@ -640,23 +640,23 @@ namespace pelvavio.Windows.Forms
 			            {
 			                // 24bpp stores pixels as 3 bytes in B,G,R order; Stride includes row
 			                // padding.
-			                byte* pointer = (byte*)((IntPtr)_bitmapDataMix.Scan0 + (System.Int32)i * 3 + (System.Int32)j * _bitmapDataMix.Stride);
+			                byte* pointer = (byte*)(bitmapDataMix.Scan0 + i * 3 + j * bitmapDataMix.Stride);
 			                pointer[0] = (byte)drawB;
 			                pointer[1] = (byte)drawG;
 			                pointer[2] = (byte)drawR;
 			            }
 			        }
 			    }
-			    _histogramMixTemp.UnlockBits(_bitmapDataMix);
+			    histogramMixTemp.UnlockBits(bitmapDataMix);
 		    }
 		    
-		    _histogramMixTemp.MakeTransparent(Color.Black);
+		    histogramMixTemp.MakeTransparent(Color.Black);
 		    // The new bitmap is built fully outside the lock, so the lock is only held for the
 		    // swap.
 		    lock (this._lock)
 		    {
 			    if (_histogramMix != null) {_histogramMix.Dispose();}
-			    _histogramMix = _histogramMixTemp;
+			    _histogramMix = histogramMixTemp;
 		    }
 		    if (_histogramMixInvert != null) {_histogramMixInvert.Dispose();}
 		    _histogramMixInvert = InvertBmp((Bitmap)_histogramMix.Clone());
@@ -671,8 +671,7 @@ namespace pelvavio.Windows.Forms
         	BitmapData data = bmp.LockBits(new Rectangle(0 ,0 , bmp.Width, bmp.Height), ImageLockMode.ReadWrite,  System.Drawing.Imaging.PixelFormat.Format24bppRgb);
         	// Padding bytes at the end of each row, skipped after each row is processed.
         	int nOffset = data.Stride - bmp.Width*3;
-        	IntPtr Scan0= data.Scan0;
-        	byte* pByte = (byte*) (void*) Scan0;
+        	byte* pByte = (byte*)data.Scan0;
         	int stride = bmp.Width * 3;
         	for(int y=0; y < bmp.Height; ++y)
         	{
