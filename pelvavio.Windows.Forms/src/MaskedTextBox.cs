@@ -117,22 +117,22 @@ namespace pelvavio.Windows.Forms
                 User32.SendMessage(this.Handle, EditMessages.EM_LINEFROMCHAR, new IntPtr(-1), IntPtr.Zero);
 
                 //Get position
-                IntPtr _s = User32.SendMessage(this.Handle, EditMessages.EM_GETSEL, IntPtr.Zero, IntPtr.Zero);
-                int _start = (int)_s.ToInt64();
+                IntPtr selection = User32.SendMessage(this.Handle, EditMessages.EM_GETSEL, IntPtr.Zero, IntPtr.Zero);
+                int start = (int)selection.ToInt64();
                 // The low word of EM_GETSEL holds the selection start.
-                int _selectStart = _start & 0xffff;
-                int _lineIndex = (int)User32.SendMessage(this.Handle, 0xBB /* EM_LINEINDEX */, new IntPtr(-1), IntPtr.Zero).ToInt64();
+                int selectStart = start & 0xffff;
+                int lineIndex = (int)User32.SendMessage(this.Handle, EditMessages.EM_LINEINDEX, new IntPtr(-1), IntPtr.Zero).ToInt64();
                 // Character index relative to the start of the caret's line.
-                int _trueStart = _selectStart - _lineIndex;
+                int trueStart = selectStart - lineIndex;
 
-                return _trueStart;
+                return trueStart;
             }
             set
             {
-            	HandleRef _h = new HandleRef(this, this.Handle);
-                IntPtr _sizeW = new IntPtr(value);
+            	HandleRef h = new HandleRef(this, this.Handle);
+                IntPtr position = new IntPtr(value);
                 // Equal start and end values collapse the selection into a caret.
-                User32.SendMessage (_h.Handle, EditMessages.EM_SETSEL, _sizeW, _sizeW);
+                User32.SendMessage (h.Handle, EditMessages.EM_SETSEL, position, position);
             }
         }
 
@@ -140,7 +140,7 @@ namespace pelvavio.Windows.Forms
 		{
 			if (this.IsDisposed) return;
 			//fix mask selection being screwed up by ctrl+backspace
-      		int _caretPos = this.CaretPosition;  //store position here because selection does not carry to deselection cycles
+      		int caretPos = this.CaretPosition;  //store position here because selection does not carry to deselection cycles
       		// 0x7F comes from Ctrl+Backspace; the caret is restored after Text is replaced,
       		// because replacing Text resets it. Text leaves out the unfilled positions at the end
       		// of the mask, which the selection may still cover.
@@ -148,7 +148,7 @@ namespace pelvavio.Windows.Forms
       		{
       			int start = Math.Min(this.SelectionStart, this.Text.Length);
       			this.Text = this.Text.Remove(start, Math.Min(this.SelectionLength, this.Text.Length - start));
-      			this.CaretPosition = _caretPos;
+      			this.CaretPosition = caretPos;
       		}
 		}
 		#endregion
