@@ -18,7 +18,7 @@ namespace pelvavio.Windows.Forms
             IntPtr wDc = pelvavio.Win32.User32.GetWindowDC(hWnd);
             // Reads the horizontal logical pixels per inch of the desktop shell window's device
             // context, so every font below follows the screen DPI.
-            DPI = pelvavio.Win32.GDI.GetDeviceCaps(wDc, (int)FontCollection.LOGPIXELSX);
+            DPI = pelvavio.Win32.GDI.GetDeviceCaps(wDc, LOGPIXELSX);
             pelvavio.Win32.User32.ReleaseDC(hWnd, wDc);
 
             // Font sizes are given in pixels; scaling by 72/DPI turns them into points. At 96 DPI

@@ -29,7 +29,7 @@ namespace pelvavio.Windows.Forms
 			// Always reports FixedSingle and ignores sets; the real border is None and is painted
 			// in WndProc.
 			get{			     
-				return BorderStyle.FixedSingle;;
+				return BorderStyle.FixedSingle;
 			}
 			set{
 				}
