@@ -15,7 +15,7 @@ namespace pelvavio.Windows.Forms
 	{
 		bool	_tabControlLabel;
 		bool	_shadowLabel;
-		bool	_verticalLable;
+		bool	_verticalLabel;
 		bool	_trimText = true;
 		EmbossStyles	_embossStyle;
 		// Set before the base constructor, which on Mono already assigns TextAlign.
@@ -131,11 +131,11 @@ namespace pelvavio.Windows.Forms
 		{
 			set
 			{
-				_verticalLable = value;
+				_verticalLabel = value;
 			}
 			get
 			{
-				return _verticalLable;
+				return _verticalLabel;
 			}
 		}
 
@@ -232,7 +232,7 @@ namespace pelvavio.Windows.Forms
 					txt = Language.Instance.getStringForId( Text );
 				}
                 e.Graphics.TextRenderingHint =StaticControl.TextRenderingHint;
-				if( _verticalLable )// verticaler Text
+				if( _verticalLabel )// verticaler Text
 				{
 					if( Language.Instance.IsAsianLanguage )
 					{

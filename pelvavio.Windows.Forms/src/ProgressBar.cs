@@ -270,12 +270,12 @@ namespace pelvavio.Windows.Forms {
 
             // Black embossed line around control
             
-            using(var penEmbossUpDark = new Pen(ColorCollection.EmbossDownDark,1))
+            using(var penEmbossDownDark = new Pen(ColorCollection.EmbossDownDark,1))
             using(var penEmbossDownLight = new Pen(ColorCollection.EmbossDownLight,1)){
                 // Darker top and left lines with lighter bottom and right lines give a sunken
                 // look.
-                g.DrawLine(penEmbossUpDark, 0, 0, Width-1, 0);
-                g.DrawLine(penEmbossUpDark, 0, 0, 0, Height-1);
+                g.DrawLine(penEmbossDownDark, 0, 0, Width-1, 0);
+                g.DrawLine(penEmbossDownDark, 0, 0, 0, Height-1);
                 g.DrawLine(penEmbossDownLight, 0, Height-1, Width-1, Height-1);
                 g.DrawLine(penEmbossDownLight, Width-1, 0, Width-1, Height-1);
             }

@@ -11,11 +11,11 @@ namespace pelvavio.Windows.Forms {
         /// Pen for the single line, or the darker upper line in Nx style. When null, OnPaint draws
         /// with a ForeColor pen instead.
         /// </summary>
-        private Pen  _linePen0;
+        private Pen  _linePen;
         /// <summary>
         /// Lighter lower line, only used in Nx style.
         /// </summary>
-        private Pen _linePen1;
+        private Pen _lowerLinePen;
         private bool _nxStyle;
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace pelvavio.Windows.Forms {
             :this(15) {
             Text = text;
             TabStop = false;
-            _linePen0 = linePen;
+            _linePen = linePen;
         }
 
         /// <summary>
@@ -59,15 +59,15 @@ namespace pelvavio.Windows.Forms {
         /// <param name="dotPen">Pen by which to draw the center line in the middle of the box.</param>
         public Splitline(int thickness, Pen dotPen)
             : this(thickness) {
-            _linePen0 = dotPen;
+            _linePen = dotPen;
         }
 
         /// <summary>
         /// Pen by which to draw the center line in the middle of the box.
         /// </summary>
         public Pen LinePen {
-            get { return _linePen0; }
-            set { _linePen0 = value; }
+            get { return _linePen; }
+            set { _linePen = value; }
         }
 
         /// <summary>
@@ -79,18 +79,18 @@ namespace pelvavio.Windows.Forms {
             // back to a ForeColor line as thick as the control.
             set {
                 _nxStyle = value;
-                if (_linePen0 != null) {
+                if (_linePen != null) {
                     // Dispose of the previous pen we allocated
-                    _linePen0.Dispose();
-                    _linePen0 = null;
+                    _linePen.Dispose();
+                    _linePen = null;
                 }
-                if (_linePen1 != null) {
-                    _linePen1.Dispose();
-                    _linePen1 = null;
+                if (_lowerLinePen != null) {
+                    _lowerLinePen.Dispose();
+                    _lowerLinePen = null;
                 }
                 if (_nxStyle) {
-                    _linePen0 = new Pen(Color.FromArgb(170,170,170), 1);
-                    _linePen1 = new Pen(Color.FromArgb(205,205,205), 1);
+                    _linePen = new Pen(Color.FromArgb(170,170,170), 1);
+                    _lowerLinePen = new Pen(Color.FromArgb(205,205,205), 1);
                     // The two lines are drawn at y and y+1, which needs exactly two pixels of
                     // height.
                     Height = 2;
@@ -125,7 +125,7 @@ namespace pelvavio.Windows.Forms {
                 }
             }
 
-            if (_linePen0 == null) {
+            if (_linePen == null) {
                 // The pen width equals Height, so the line fills the control. With no caption,
                 // (Height - 0)/2 centres the stroke; for example, Height 15 gives a centre at 7.
                 using (Pen   pen = new Pen(ForeColor, Height)) {
@@ -136,10 +136,10 @@ namespace pelvavio.Windows.Forms {
                 if (_nxStyle) {
                     // width-1 is used because DrawLine includes the end pixel; width would run one
                     // pixel past the visible area.
-                    e.Graphics.DrawLine(_linePen0, x, y, width-1, y); //Height == 2
-                    e.Graphics.DrawLine(_linePen1, x, y+1, width-1, y+1); //Height == 2
+                    e.Graphics.DrawLine(_linePen, x, y, width-1, y); //Height == 2
+                    e.Graphics.DrawLine(_lowerLinePen, x, y+1, width-1, y+1); //Height == 2
                 } else {
-                    e.Graphics.DrawLine(_linePen0, x, y, width-1, y);
+                    e.Graphics.DrawLine(_linePen, x, y, width-1, y);
                 }
             }
         }

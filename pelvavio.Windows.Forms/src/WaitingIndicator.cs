@@ -100,12 +100,12 @@ namespace pelvavio.Windows.Forms
 		}
 
 		protected override void OnPaint(PaintEventArgs e) {
-			Image ii;
+			Image image;
 			if(_refreshTimer.Enabled)
-				ii = _activeImages[_activeIndex];
+				image = _activeImages[_activeIndex];
 			else
-				ii = _inactiveImage;
-			e.Graphics.DrawImage(ii, _drawingRect);
+				image = _inactiveImage;
+			e.Graphics.DrawImage(image, _drawingRect);
 		}
 	}
 }

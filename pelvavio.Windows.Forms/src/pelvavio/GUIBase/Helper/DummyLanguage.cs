@@ -11,7 +11,7 @@ namespace pelvavio.GUIBase.Helper {
 			_needMessageBox = needMessageBox;
 		}
 
-		private void test() {
+		private void warnOnce() {
 			// The warning box is shown at most once per instance, and never if constructed with
 			// false.
 			if(_needMessageBox) {
@@ -21,32 +21,32 @@ namespace pelvavio.GUIBase.Helper {
 		}
 
 		public override string getStringForId(string id) {
-			test();
+			warnOnce();
 			return id;
 		}
 
 		public override double StringToDoubleCurrentCulture(string val) {
-			test();
+			warnOnce();
 			// Parses with the current culture despite the fallback; malformed text throws.
 			return double.Parse(val);
 		}
 
 		public override string DoubleToStringCurrentCulture(double val, string accuracy) {
-			test();
+			warnOnce();
 			// Accuracy is ignored; "F" gives the culture's default decimal count.
 			return val.ToString("F");
 		}
 
 		public override bool IsAsianLanguage {
 			get {
-				test();
+				warnOnce();
 				return false;
 			}
 		}
 
 		public override string NumberDecimalSeparator {
 			get {
-				test();
+				warnOnce();
 				return ".";
 			}
 		}
