@@ -242,7 +242,7 @@ namespace pelvavio.Tests
 
         private static NativeWindow ShownTooltip()
         {
-            return (NativeWindow)typeof(Tooltip).GetField("toolTip", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            return (NativeWindow)typeof(Tooltip).GetField("_toolTipWindow", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         }
 
         [Fact]
@@ -264,7 +264,7 @@ namespace pelvavio.Tests
                 Assert.NotEqual(IntPtr.Zero, ShownTooltip().Handle);
                 // Mono cannot destroy a window that belongs to no control, so the tooltip is
                 // left for the end of the process (README).
-                typeof(Tooltip).GetField("toolTip", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                typeof(Tooltip).GetField("_toolTipWindow", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             }
             TooltipOwner other = new TooltipOwner();
             other.TooltipText = "Help";
