@@ -40,40 +40,40 @@ namespace pelvavio.Windows.Forms
 		protected override void OnDrawItem(DrawItemEventArgs e)
 		{
 			e.Graphics.TextRenderingHint = pelvavio.Windows.Forms.StaticControl.TextRenderingHint;
-			Color cLeft;
+			Color cBack;
 			Color cText;
 			if((e.State & DrawItemState.Selected) == DrawItemState.Selected)
 			{
 				cText = Color.Black;
-				cLeft = ColorCollection.LightBackGround;
+				cBack = ColorCollection.LightBackGround;
 			}
 			else
 			{
 				cText = Color.Black;
-				cLeft = ColorCollection.InactiveBackGround;
+				cBack = ColorCollection.InactiveBackGround;
 			}
 
 			Rectangle r = e.Bounds;
 			// Background is inset one pixel on each side so the vertical border lines drawn below
 			// stay visible.
 			r = new Rectangle(r.Left + 1, e.Bounds.Top, e.Bounds.Width - 2, e.Bounds.Height);
-			DrawItemEventArgs clearArgs = new DrawItemEventArgs(e.Graphics, e.Font, r, e.Index, DrawItemState.Default, cText, cLeft);
+			DrawItemEventArgs clearArgs = new DrawItemEventArgs(e.Graphics, e.Font, r, e.Index, DrawItemState.Default, cText, cBack);
 			clearArgs.DrawBackground();
 
 			if((e.State & DrawItemState.Selected) == DrawItemState.Selected)
 			{
-				using(Pen pen2 = new Pen(ColorCollection.EmbossUpLight, 1.0f))
+				using(Pen lightPen = new Pen(ColorCollection.EmbossUpLight, 1.0f))
 				{
-					e.Graphics.DrawLine(pen2,
+					e.Graphics.DrawLine(lightPen,
 						e.Bounds.Left + 1, e.Bounds.Top,
 						e.Bounds.Right - 1, e.Bounds.Top);
-					e.Graphics.DrawLine(pen2,
+					e.Graphics.DrawLine(lightPen,
 						e.Bounds.Left + 1, e.Bounds.Top,
 						e.Bounds.Left + 1, e.Bounds.Bottom);
 				}
-				using(Pen pen3 = new Pen(ColorCollection.EmbossUpDark, 1.0f))
+				using(Pen darkPen = new Pen(ColorCollection.EmbossUpDark, 1.0f))
 				{
-					e.Graphics.DrawLine(pen3,
+					e.Graphics.DrawLine(darkPen,
 						e.Bounds.Right - 1, e.Bounds.Top,
 						e.Bounds.Right - 1, e.Bounds.Bottom);
 				}
@@ -145,9 +145,7 @@ namespace pelvavio.Windows.Forms
 
 			for(int i = 0; i < this.TabCount; i++)
 			{
-				Rectangle r;
-				Rectangle r2 = this.GetTabRect(i);
-				r = r2;
+				Rectangle r = this.GetTabRect(i);
 				if(this.SelectedIndex == i)
 				{
 					// Selected tab is hit-tested 2 pixels larger on each side.
@@ -157,22 +155,9 @@ namespace pelvavio.Windows.Forms
 				{
 					if(_hoverItem != i)
 					{
-						Rectangle oldTabRect2;
+						Rectangle oldTabRect;
 						// -1 means no tab hovered; the empty rectangle then adds only a tiny area
 						// to the repaint region.
-						if(_hoverItem == -1)
-						{
-							oldTabRect2 = new Rectangle();
-						}
-						else
-						{
-							oldTabRect2 = this.GetTabRect(_hoverItem);
-						}
-						Rectangle outer = oldTabRect2;
-						outer.Inflate(2, 2);
-						Region invalidate = new Region(outer);
-						_hoverItem = i;
-						Rectangle oldTabRect;
 						if(_hoverItem == -1)
 						{
 							oldTabRect = new Rectangle();
@@ -181,7 +166,20 @@ namespace pelvavio.Windows.Forms
 						{
 							oldTabRect = this.GetTabRect(_hoverItem);
 						}
-						outer = oldTabRect;
+						Rectangle outer = oldTabRect;
+						outer.Inflate(2, 2);
+						Region invalidate = new Region(outer);
+						_hoverItem = i;
+						Rectangle newTabRect;
+						if(_hoverItem == -1)
+						{
+							newTabRect = new Rectangle();
+						}
+						else
+						{
+							newTabRect = this.GetTabRect(_hoverItem);
+						}
+						outer = newTabRect;
 						outer.Inflate(2, 2);
 						// Repaints both the old and the new hovered tab, each grown by 2 pixels,
 						// then updates at once.
