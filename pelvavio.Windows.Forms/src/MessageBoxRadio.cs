@@ -50,7 +50,6 @@ namespace pelvavio.Windows.Forms
             }
             _cbt.Uninstall();            
             
-            int ret;
             // Any DialogResult not listed keeps the adr value passed in, so the caller's argument
             // acts as the fallback result.
             switch (dr)
@@ -83,8 +82,7 @@ namespace pelvavio.Windows.Forms
             // The button result and the radio choice share one int: the 1-based index of the
             // checked radio is ORed into the button value, so the two only separate cleanly if the
             // AdvancedDialogResult values leave the low bits free for that index.
-            ret = (int)adr | _intCheck;
-            return ret;
+            return (int)adr | _intCheck;
         }
 
         public int Show(AdvancedDialogResult dr, string[] strRadio, string strText, string strTitle, MessageBoxButtons buttons)
@@ -129,7 +127,7 @@ namespace pelvavio.Windows.Forms
             {
                 // BM_GETCHECK returns 1 for a checked button; the first checked one wins, for
                 // example the third radio gives _intCheck = 3.
-                if ((int)(IntPtr)User32.SendMessage(_hwndRadionBtn[i],
+                if ((int)User32.SendMessage(_hwndRadionBtn[i],
                     (int)BUTTONMESSAGES.BM_GETCHECK, IntPtr.Zero, IntPtr.Zero) == 1)
                 {
                     _intCheck = i + 1;
@@ -159,7 +157,7 @@ namespace pelvavio.Windows.Forms
         {
             // Activation fires again whenever focus returns, so _bInit keeps the radios from being
             // added and the buttons moved more than once.
-            if (_hwnd != e.Handle || e.Handle == new IntPtr(0)) return;
+            if (_hwnd != e.Handle || e.Handle == IntPtr.Zero) return;
 
             if (_bInit) return;
             _bInit = true;
@@ -193,12 +191,12 @@ namespace pelvavio.Windows.Forms
             _fCurHeight = (int)font.GetHeight();
 
             int l, t;
-            IntPtr hSTATIC = User32.GetDlgItem(_hwnd, 20); // メッセージ用静的テキスト
+            IntPtr hStatic = User32.GetDlgItem(_hwnd, 20); // メッセージ用静的テキスト
             t = 0;
-            if (hSTATIC != IntPtr.Zero)
+            if (hStatic != IntPtr.Zero)
             {
                 RECT r = new RECT();
-                User32.GetWindowRect(hSTATIC, ref r);
+                User32.GetWindowRect(hStatic, ref r);
                 POINT p = new POINT();
                 p.x = r.left; p.y = r.top;
                 User32.ScreenToClient(_hwnd, ref p);
@@ -212,7 +210,7 @@ namespace pelvavio.Windows.Forms
 
             // Each radio takes one font height plus 2 pixels; for example a 13-pixel font and 3
             // options give 45 pixels of added space.
-            int AdjHeight = (_fCurHeight + 2) * _hwndRadionBtn.Length;
+            int adjHeight = (_fCurHeight + 2) * _hwndRadionBtn.Length;
             // Adjust button position downside
             for (int i = 1; i <= 7; i++)
             {
@@ -226,7 +224,7 @@ namespace pelvavio.Windows.Forms
                     User32.ScreenToClient(_hwnd, ref p);
                     int left = p.x;
                     int top = p.y;
-                    User32.MoveWindow(c, left, top + 5 + AdjHeight, r.right - r.left, r.bottom - r.top, true);
+                    User32.MoveWindow(c, left, top + 5 + adjHeight, r.right - r.left, r.bottom - r.top, true);
                 }
             }
             if (hControl != IntPtr.Zero)
@@ -254,7 +252,7 @@ namespace pelvavio.Windows.Forms
                 int wButtonDetail = rButtonDetail.right - rButtonDetail.left;
                 int heightButtonDetail = rButtonDetail.bottom - rButtonDetail.top + 5;
                 User32.MoveWindow(hButtonDetail, pButtonDetail.x, 
-                    pButtonDetail.y + AdjHeight + 5, wButtonDetail, heightButtonDetail, true);
+                    pButtonDetail.y + adjHeight + 5, wButtonDetail, heightButtonDetail, true);
             }
             
             // Extend dialog height
@@ -262,7 +260,7 @@ namespace pelvavio.Windows.Forms
             User32.GetWindowRect(_hwnd, ref rdlg);
             int hdlg = rdlg.bottom - rdlg.top;
             User32.MoveWindow(_hwnd, rdlg.left, rdlg.top,
-                rdlg.right - rdlg.left, hdlg + AdjHeight + 5, true);
+                rdlg.right - rdlg.left, hdlg + adjHeight + 5, true);
 
             for (int i = 0; i < _hwndRadionBtn.Length; i++)
             {
