@@ -517,7 +517,7 @@ namespace pelvavio.Windows.Forms
 			// The base CloneMenu copies text, events and children into newItem. The children are
 			// then cleared and rebuilt, so nested items of this type are cloned through this
 			// override and keep their Id and name.
-			newItem.CloneMenu((System.Windows.Forms.MenuItem)this);
+			newItem.CloneMenu(this);
 			newItem.MenuItems.Clear();
 			for (int i = 0; i < MenuItems.Count; i++)
 			{
@@ -566,9 +566,9 @@ namespace pelvavio.Windows.Forms
 						// A width of 1000 only caps wrapping while measuring. Text is measured
 						// with the hotkey prefix shown, matching how DrawMenuText draws it.
 						System.Drawing.SizeF size = e.Graphics.MeasureString(ShortcutText, drawFont, 1000);
-						int shortCutWidth = (int)(size).Width;
+						int shortCutWidth = (int)size.Width;
 						size = e.Graphics.MeasureString(Text, drawFont, 1000, title);
-						int textSize = (int)(size).Width;
+						int textSize = (int)size.Width;
 						if (shortCutWidth == 0 && textSize == 0)
 						{
 							e.ItemWidth = _menuImage.Width + BORDER_SIZE;
@@ -588,7 +588,7 @@ namespace pelvavio.Windows.Forms
 				{
 					//Text;
 					System.Drawing.SizeF size = e.Graphics.MeasureString(ShortcutText, drawFont, 1000);
-					int shortCutWidth = (int)(size).Width;
+					int shortCutWidth = (int)size.Width;
 					// Rough fallback used if MeasureString throws: character count times font
 					// size.
 					int sz = (int)(Text.Length * drawFont.Size);
@@ -622,7 +622,7 @@ namespace pelvavio.Windows.Forms
 		#region Draw Event
 		private static void DrawBackground(Graphics g, Rectangle bounds, DrawItemState state, bool isParent)
 		{
-			bool menuSelected = ((int)state & (int)DrawItemState.Selected) > 0;
+			bool menuSelected = (state & DrawItemState.Selected) > 0;
 			bool menuDown = ((state & DrawItemState.HotLight) == DrawItemState.HotLight);
 
 			Color c;
@@ -679,10 +679,10 @@ namespace pelvavio.Windows.Forms
 				stringBrush = new SolidBrush(Color.Black);
 			}
 
-			int l = 0;
+			int imageWidth = 0;
 			if (_menuImage != null)
 			{
-				l = _menuImage.Width;
+				imageWidth = _menuImage.Width;
 			}
 
 			// On the menu bar the text is centred. In dropdowns it starts after the check column.
@@ -699,7 +699,7 @@ namespace pelvavio.Windows.Forms
 				title.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Show;
 
 				g.DrawString(Text, _font, stringBrush,
-					bounds.Left + l + offset + BORDER_SIZE,
+					bounds.Left + imageWidth + offset + BORDER_SIZE,
 					bounds.Top + (bounds.Height - _font.Height) / 2,
 					title);
 			}
@@ -733,16 +733,16 @@ namespace pelvavio.Windows.Forms
 			// Dropdown groups start after the check column. The left text is right-aligned inside
 			// LTextLength, the image follows 5 px later, and the right text ends at bounds.Right.
 			int x = this.IsTopLevel() ? 0 : SystemInformation.MenuCheckSize.Width;
-			int adjusL = bounds.Left + SBORDER_WIDTH + x;
+			int adjustedLeft = bounds.Left + SBORDER_WIDTH + x;
 			StringFormat strFormat = new StringFormat();
 			strFormat.Alignment = StringAlignment.Far;
 			SolidBrush sBrush = new SolidBrush(Color.Black);
 			try
 			{
-				g.DrawString(_groupMenuitem.LeftText, this.Font, sBrush, new Rectangle(new Point(adjusL,
+				g.DrawString(_groupMenuitem.LeftText, this.Font, sBrush, new Rectangle(new Point(adjustedLeft,
 				bounds.Top + (bounds.Height - _font.Height) / 2), new Size(_groupMenuitem.LTextLength, _font.Height)),
 				strFormat);
-				g.DrawImage(_menuImage, new Rectangle(new Point(adjusL + _groupMenuitem.LTextLength + 5, bounds.Top + (bounds.Height - _menuImage.Height) / 2), _menuImage.Size));
+				g.DrawImage(_menuImage, new Rectangle(new Point(adjustedLeft + _groupMenuitem.LTextLength + 5, bounds.Top + (bounds.Height - _menuImage.Height) / 2), _menuImage.Size));
 				g.DrawString(_groupMenuitem.RightText, Font, sBrush,
 				new Rectangle(new Point(bounds.Right - _groupMenuitem.RTextLength, bounds.Top + (bounds.Height - _font.Height) / 2), new Size(_groupMenuitem.RTextLength, _font.Height)),
 				strFormat);
@@ -838,7 +838,7 @@ namespace pelvavio.Windows.Forms
 
 		protected override void OnDrawItem(DrawItemEventArgs e)
 		{
-			bool menuSelected = ((int)e.State & (int)DrawItemState.Selected) > 0 ||
+			bool menuSelected = (e.State & DrawItemState.Selected) > 0 ||
 				((e.State & DrawItemState.HotLight) == DrawItemState.HotLight);
 
 			DrawBackground(e.Graphics, e.Bounds, e.State, IsTopLevel());
