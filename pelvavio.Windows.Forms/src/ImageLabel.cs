@@ -42,27 +42,27 @@ namespace pelvavio.Windows.Forms
                 {
                     // When the image is larger than the control, the offsets turn negative and the
                     // image is clipped evenly on both sides.
-                    rect = new Rectangle((int) ((outSize.Width - imageSize.Width)/2), (int)((outSize.Height - imageSize.Height)/2), imageSize.Width, imageSize.Height);
+                    rect = new Rectangle((outSize.Width - imageSize.Width)/2, (outSize.Height - imageSize.Height)/2, imageSize.Width, imageSize.Height);
                     break;
                 }
                 case ImageLabelAlignment.IMAGEALIGN_LEFT:
                 {
-                    rect = new Rectangle(0, (int)((outSize.Height - imageSize.Height)/2), imageSize.Width, imageSize.Height);
+                    rect = new Rectangle(0, (outSize.Height - imageSize.Height)/2, imageSize.Width, imageSize.Height);
                     break;
                 }
                 case ImageLabelAlignment.IMAGEALIGN_RIGHT:
                 {
-                    rect = new Rectangle(outSize.Width - imageSize.Width, (int)((outSize.Height - imageSize.Height)/2), imageSize.Width, imageSize.Height);
+                    rect = new Rectangle(outSize.Width - imageSize.Width, (outSize.Height - imageSize.Height)/2, imageSize.Width, imageSize.Height);
                     break;
                 }
                 case ImageLabelAlignment.IMAGEALIGN_TOP:
                 {
-                    rect = new Rectangle((int)((outSize.Width - imageSize.Width)/2), 0, imageSize.Width, imageSize.Height);
+                    rect = new Rectangle((outSize.Width - imageSize.Width)/2, 0, imageSize.Width, imageSize.Height);
                     break;
                 }
                 case ImageLabelAlignment.IMAGEALIGN_BOTTOM:
                 {
-                    rect = new Rectangle((int)((outSize.Width - imageSize.Width)/2), outSize.Height - imageSize.Height, imageSize.Width, imageSize.Height);
+                    rect = new Rectangle((outSize.Width - imageSize.Width)/2, outSize.Height - imageSize.Height, imageSize.Width, imageSize.Height);
                     break;
                 }
                 // Scales by the smaller of the two ratios so the whole image fits. For a 200x100
@@ -72,8 +72,8 @@ namespace pelvavio.Windows.Forms
                 default:
                 {
                     // A zero-width or zero-height image makes this ratio infinite or NaN.
-                    float ratioW = (float)outSize.Width / (float)imageSize.Width;
-                    float ratioH = (float)outSize.Height / (float)imageSize.Height;
+                    float ratioW = (float)outSize.Width / imageSize.Width;
+                    float ratioH = (float)outSize.Height / imageSize.Height;
                     if(ratioW <= ratioH) {
                         rect = new Rectangle(0, (int)((outSize.Height-imageSize.Height * ratioW)/2), outSize.Width, (int)(imageSize.Height * ratioW));
                     } else {

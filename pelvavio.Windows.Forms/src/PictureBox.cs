@@ -60,15 +60,15 @@ namespace pelvavio.Windows.Forms
                         // Uses the smaller of the two ratios so the whole image fits while keeping
                         // its aspect ratio. Example: 200x100 client, 50x50 image gives ratios 4
                         // and 2, scale 2, drawn at 100x100 from x 50.
-                        if ((double)this.ClientRectangle.Width / (double)_image.Width < (double)this.ClientRectangle.Height / (double)_image.Height)
-                            scale = (double)this.ClientRectangle.Width / (double)_image.Width;
+                        if ((double)this.ClientRectangle.Width / _image.Width < (double)this.ClientRectangle.Height / _image.Height)
+                            scale = (double)this.ClientRectangle.Width / _image.Width;
                         else
-                            scale = (double)this.ClientRectangle.Height / (double)_image.Height;
+                            scale = (double)this.ClientRectangle.Height / _image.Height;
                         Rectangle target = new Rectangle(
-                            this.ClientRectangle.X + (this.ClientRectangle.Width - (int)Math.Round((double)_image.Width * scale)) / 2,
-                            this.ClientRectangle.Y + (this.ClientRectangle.Height - (int)Math.Round((double)_image.Height * scale)) / 2,
-                            (int)Math.Round((double)_image.Width * scale),
-                            (int)Math.Round((double)_image.Height * scale));
+                            this.ClientRectangle.X + (this.ClientRectangle.Width - (int)Math.Round(_image.Width * scale)) / 2,
+                            this.ClientRectangle.Y + (this.ClientRectangle.Height - (int)Math.Round(_image.Height * scale)) / 2,
+                            (int)Math.Round(_image.Width * scale),
+                            (int)Math.Round(_image.Height * scale));
                         e.Graphics.DrawImage(_image, target, source, GraphicsUnit.Pixel);
                         break;
                     default:
