@@ -365,8 +365,7 @@ namespace pelvavio.Windows.Forms
             // 13 pixel font counts ceil(40/13) = 4 lines, giving ceil(40 + 14) = 54; the width
             // gets 15 pixels on top.
             int lines = (int)Math.Ceiling(actualSize.Height / font.Height);
-            Size ret = new Size((int)Math.Ceiling(actualSize.Width) + 15,(int)Math.Ceiling( actualSize.Height + lines * 3.5));
-            return ret;
+            return new Size((int)Math.Ceiling(actualSize.Width) + 15,(int)Math.Ceiling( actualSize.Height + lines * 3.5));
         }
                 
         /// <summary>
@@ -386,8 +385,7 @@ namespace pelvavio.Windows.Forms
             lbl.Dispose();
 
             // Unwrapped measurement with default formatting, padded by 5 pixels each way.
-            Size ret = new Size((int)Math.Ceiling(actualSize.Width) + 5,(int)Math.Ceiling( actualSize.Height) + 5);
-            return ret;
+            return new Size((int)Math.Ceiling(actualSize.Width) + 5,(int)Math.Ceiling( actualSize.Height) + 5);
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace pelvavio.Windows.Forms
 {
     public static class StaticControl
     {
-        private static Pen PensGray = new Pen(Color.FromArgb(121, 121, 121), 1);
+        private static Pen _grayPen = new Pen(Color.FromArgb(121, 121, 121), 1);
         private static TextRenderingHint _textRenderingHint = TextRenderingHint.ClearTypeGridFit;
 
         public static TextRenderingHint TextRenderingHint
