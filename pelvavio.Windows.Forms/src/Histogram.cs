@@ -252,7 +252,7 @@ namespace pelvavio.Windows.Forms
 				this._showrange = true;
 				// Stored as a fraction of the width; for example X=50 on a 200-pixel control gives
 				// 0.25.
-				this._rangeStart = (double)e.X/(double)this.Width;
+				this._rangeStart = (double)e.X/this.Width;
 				this._rangeEnd = this._rangeStart;
 				
 				this.Refresh();
@@ -312,7 +312,7 @@ namespace pelvavio.Windows.Forms
 			}
 			else
 			{
-				_rangeEnd = (double)x/(double)this.Width;
+				_rangeEnd = (double)x/this.Width;
 			}
 		}
 	

@@ -247,7 +247,7 @@ namespace pelvavio.Windows.Forms {
 
                 // 0/0 gives NaN when Minimum equals Maximum. For example, range 0..100, value 40
                 // and Width 202 give barWidth 200, so indWidth = 80.
-                var perc = (double)relativeValue/(double)valueRange;
+                var perc = (double)relativeValue/valueRange;
                 int indWidth = (int) Math.Round(perc*barWidth);
                 if (Double.IsNaN(perc)) indWidth = 0; // correctly display 100% if total==0
 

@@ -262,7 +262,7 @@ namespace pelvavio.Windows.Forms
 		}
 		protected override void OnKeyPress(KeyPressEventArgs e)
 		{
-			int inputKey = (int)(e.KeyChar);
+			int inputKey = e.KeyChar;
 			//if the key is outside the specified range supress it
 			e.Handled = inputKey < _allowedCharacterRangeMin || inputKey > _allowedCharacterRangeMax;
 			// Base still runs so KeyPress handlers see the Handled flag.

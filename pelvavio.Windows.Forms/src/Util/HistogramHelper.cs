@@ -35,7 +35,7 @@ namespace pelvavio.Windows.Forms.Util
                     allValues.Sort();
                     // Uses the 98th percentile as the reference so a few spikes do not flatten the
                     // rest; 100 values give index 98, and a single value gives index 0.
-                    int percentIndex = (int)((double)allValues.Count * 0.98);
+                    int percentIndex = (int)(allValues.Count * 0.98);
                     // The clamp keeps the index within the list for any non-empty count.
                     max = allValues[Math.Max(0, Math.Min(allValues.Count - 1, percentIndex))];
                 }
@@ -58,7 +58,7 @@ namespace pelvavio.Windows.Forms.Util
                 if (allValues.Count > 0)
                 {
                     allValues.Sort();
-                    int percentIndex = (int)((double)allValues.Count * 0.98);
+                    int percentIndex = (int)(allValues.Count * 0.98);
                     max = allValues[Math.Max(0, Math.Min(allValues.Count - 1, percentIndex))];
                 }
                 //if dirty, normalize the histogram
